@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Marks whether a grid cell is taken.
+/// </summary>
+public class CellController : MonoBehaviour
+{
+	public bool isOccupied;
+}

@@ -1,0 +1,91 @@
+using UnityEngine;
+using DG.Tweening;
+
+/// <summary>
+/// Tower that follows the mouse until placed, then shoots the nearest tagged enemy within range
+/// every shotInterval.
+/// </summary>
+public class TowerController : MonoBehaviour
+{
+    public GameObject bulletPrefab;
+
+    public float cost = 0.25f;
+
+    public float damage = 0.1f;
+    public float shotInterval = 0.5f;
+    public float shotRange = 3f;
+    public float bulletMoveSpeed = 0.1f;
+
+    public bool isFollowingMouse = true;
+
+    private Transform thisTransform;
+    private Vector3 mousePos;
+    private GameObject enemyToShoot;
+    private MartianTowerDefense mainScript;
+
+    void Awake ()
+    {
+        thisTransform = transform;
+
+        // Requires a scene object named SCRIPT carrying the main game script.
+        mainScript = GameObject.Find("SCRIPT").GetComponent<MartianTowerDefense>();
+
+        InvokeRepeating ("ShootBullet", shotInterval, shotInterval);
+    }
+
+    void ShootBullet ()
+    {
+        if (mainScript.isGameOver) return;
+
+        if (isFollowingMouse) return;
+
+        GameObject[] enemies = GameObject.FindGameObjectsWithTag ("enemy");
+        // Starts above shotRange so the first in-range enemy always becomes the target.
+        float actShotRange = shotRange + 1f;
+        enemyToShoot = null;
+
+        foreach (var enemy in enemies)
+        {
+            float newShotRange = Vector3.Distance (enemy.transform.position, thisTransform.position);
+
+            if (newShotRange <= shotRange && newShotRange < actShotRange)
+            {
+                actShotRange = newShotRange;
+                enemyToShoot = enemy;
+            }
+        }
+
+        if (enemyToShoot != null)
+        {
+            GameObject bullet =  Instantiate (bulletPrefab, thisTransform.position, Quaternion.identity) as GameObject;
+
+            bullet.transform.DOMove (enemyToShoot.transform.position, bulletMoveSpeed).SetEase(Ease.Linear)
+            .OnComplete(() => {
+                DamageTheEnemy(enemyToShoot, bullet);
+            });
+        }
+    }
+
+    void DamageTheEnemy (GameObject enemy, GameObject bullet)
+    {
+        Destroy (bullet);
+
+        // The enemy may be destroyed while the bullet is flying.
+        if (enemy == null) return;
+
+        MartianEnemyController mec = enemy.GetComponent<MartianEnemyController>();
+        mec.TakeDamage (damage);
+    }
+
+    void Update () {
+
+        if (mainScript.isGameOver) return;
+
+        if (!isFollowingMouse) return;
+
+        mousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+        mousePos.z = 0;
+
+        thisTransform.position = mousePos;
+    }
+}
