@@ -201,7 +201,7 @@ public class BoyRunn : MainGameScript{
     
     private void ChangeBoyPosition(GameObject target, MouseEventType type)
     {
-        if (type == MouseEventType.MouseDown && canClick)
+        if (type == MouseEventType.DOWN && canClick)
         {
 
             sManager.Play(clickFXClip);

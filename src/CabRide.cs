@@ -143,7 +143,7 @@ public class CabRide : MainGameScript
 
     private void RelistenButtonClicked(GameObject target, MouseEventType type)
     {
-        if(type == MouseEventType.MOUSE_CLICK)
+        if(type == MouseEventType.CLICK)
         {
             if (canClick)
             {
@@ -218,7 +218,7 @@ public class CabRide : MainGameScript
     /// <param name="type">The MouseEvent type</param>
     void doAnimalClick(GameObject target, MouseEventType type)
     {
-        if (type == MouseEventType.MOUSE_CLICK)
+        if (type == MouseEventType.CLICK)
         {
             if (canClick == false)
             {

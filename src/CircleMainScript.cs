@@ -104,7 +104,7 @@ public class CircleMainScript : MainGameScript
 
     private void CircleNumberEntered(GameObject target, MouseEventType type)
     {
-        if (type == MouseEventType.OnMouseUp && dolfin.canClick)
+        if (type == MouseEventType.UP && dolfin.canClick)
         {
             dolfin.JumpDolphin();
         }
@@ -117,7 +117,7 @@ public class CircleMainScript : MainGameScript
         {
             return;
         }
-        if (type == MouseEventType.OnMouseUp)
+        if (type == MouseEventType.UP)
         {
             isSpeechPlaying = true;
             speechCoroutine = StartCoroutine(SaySpeech());

@@ -88,7 +88,7 @@ public class CoconutSimonSays : SelbeRio.Interface.MainGameScript
 
     private void CoconutSimonSays_MouseEvent(GameObject target, MouseEventType type)
     {
-        if (type == MouseEventType.MouseUpAsButton)
+        if (type == MouseEventType.CLICK)
             if (canAskNext && canClick)
             {
                 sManager.Play(clickFXClip);
@@ -98,7 +98,7 @@ public class CoconutSimonSays : SelbeRio.Interface.MainGameScript
 
     void coconutClick(Coconut target, MouseEventType type)
     {
-        if (type == MouseEventType.MouseUpAsButton)
+        if (type == MouseEventType.CLICK)
             if (canClick)
             {
                 // A click is checked against the coconut expected at clickIndex in the sequence.

@@ -119,7 +119,7 @@ public class ColonizeMars : MainGameScript
 	
 	private void RelistenButtonClicked(GameObject target, MouseEventType type)
 	{
-		if (type == MouseEventType.MouseUp)
+		if (type == MouseEventType.UP)
 		{
 			// Replays the current question without stacking a second copy while it is still
 			// playing.
@@ -139,7 +139,7 @@ public class ColonizeMars : MainGameScript
 	
 	private void ResetButtonClicked(GameObject target, MouseEventType type)
 	{
-		if (type == MouseEventType.MouseUp && canClick)
+		if (type == MouseEventType.UP && canClick)
 		{
 			ResetRobotsToClick();
 		}
@@ -147,7 +147,7 @@ public class ColonizeMars : MainGameScript
 	
 	private void OkButtonClicked(GameObject target, MouseEventType type)
 	{
-		if (type == MouseEventType.MouseUp && canClick && canOKButtonBeClicked)
+		if (type == MouseEventType.UP && canClick && canOKButtonBeClicked)
 		{
 			int leftRobotsClicked = GetRobotsClicked(leftRobotsToClick);
 			int rightRobotsClicked = GetRobotsClicked(rightRobotsToClick);
@@ -370,7 +370,7 @@ public class ColonizeMars : MainGameScript
 	
 	private void RobotClicked(GameObject target, MouseEventType type)
 	{
-		if (type == MouseEventType.MouseUp && canClick)
+		if (type == MouseEventType.UP && canClick)
 		{
 			sManager.Play(clickFXClip);
 

@@ -104,7 +104,7 @@ public class ColorMover : MainGameScript{
 
     private void doCellClick(ColorMoverCell target, MouseEventType type)
     {
-        if (type == MouseEventType.MouseDown && canClick && target.clickable && !target.transitioning) // Down click
+        if (type == MouseEventType.DOWN && canClick && target.clickable && !target.transitioning) // Down click
         {
             sManager.Play(clickFXClip);
 

@@ -165,7 +165,7 @@ public class DolphinControlls : SelbeRio.Interface.MainGameScript {
     // button listening events
     void RelistenButtonClicked( GameObject target, MouseEventType type ) 
     {
-        if( type == MouseEventType.MouseDown && canClick)
+        if( type == MouseEventType.DOWN && canClick)
         {
             if( reListenSound != null ) 
             {
@@ -184,7 +184,7 @@ public class DolphinControlls : SelbeRio.Interface.MainGameScript {
 
 		// cell Click
 		void CellClicked(GameObject target, MouseEventType type) {
-            if (type == MouseEventType.MouseDown && canClick)
+            if (type == MouseEventType.DOWN && canClick)
             {
                 dolphin.transform.DOKill();
 

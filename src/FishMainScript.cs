@@ -290,7 +290,7 @@ public class FishMainScript : SelbeRio.Interface.MainGameScript
     /// </summary>
     void clickedFish(GameObject target, MouseEventType type)
     {
-        if (type == MouseEventType.MouseDown && canClick)
+        if (type == MouseEventType.DOWN && canClick)
         {
             Debug.Log("bad click");
             sManager.Play(badFXClip);
@@ -329,7 +329,7 @@ public class FishMainScript : SelbeRio.Interface.MainGameScript
     }
     void IntrusClicked(GameObject target, MouseEventType type)
     {
-        if (type == MouseEventType.MouseDown && canClick)
+        if (type == MouseEventType.DOWN && canClick)
         {
             Debug.Log("Good Click");
             sManager.Play(goodFXClip);

@@ -69,7 +69,7 @@ public class GatherResourceOnMars : MainGameScript
     {
         switch (type)
         {
-            case MouseEventType.CLICKED:
+            case MouseEventType.CLICK:
                 {
                     if (!canClick || !canGoodRobotBeClicked)
                         return;
@@ -86,7 +86,7 @@ public class GatherResourceOnMars : MainGameScript
     {
         switch (type)
         {
-            case MouseEventType.CLICKED:
+            case MouseEventType.CLICK:
                 {
                     if (!canClick)
                         return;
@@ -100,7 +100,7 @@ public class GatherResourceOnMars : MainGameScript
     {
         switch (type)
         {
-            case MouseEventType.CLICKED:
+            case MouseEventType.CLICK:
                 {
                     if (!canClick)
                         return;

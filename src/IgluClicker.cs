@@ -91,7 +91,7 @@ public class IgluClicker : MainGameScript
     /// </summary>
     void doBrickClick(GameObject target, MouseEventType type)
     {
-        if(type == MouseEventType.ClickDown)
+        if(type == MouseEventType.DOWN)
         {
             foreach(IgluBrick b in igluBricks)
             {
@@ -117,7 +117,7 @@ public class IgluClicker : MainGameScript
 
     void doTargetClick(GameObject target, MouseEventType type)
     {
-        if(type == MouseEventType.ClickDown && currentBrick != null)
+        if(type == MouseEventType.DOWN && currentBrick != null)
         {
             int ind = System.Array.IndexOf(clickTargets, target);
             // Targets are grouped three per letter: indices 0 to 2 map to letter 0, 3 to 5 to

@@ -153,7 +153,7 @@ public class Level2Script : MainGameScript
 
 	void OrderKeys(GameObject target, MouseEventType type)
 	{
-		if(type == MouseEventType.MouseDown)
+		if(type == MouseEventType.DOWN)
 		{
 		// Blocks further clicks while a correct key is still moving to its sort slot.
 		if(keyClick)

@@ -40,7 +40,7 @@ public class MartianTowerController : MonoBehaviour
 
         switch (type)
         {
-            case MouseEventType.CLICKED:
+            case MouseEventType.CLICK:
                 {
                     if (!mainScript.canClick)
                         return;

@@ -103,7 +103,7 @@ public class MartianTowerDefense : MainGameScript {
         // taken.
         if (attachedTower != null) return;
 
-        if (type == MouseEventType.MouseDown && canClick)
+        if (type == MouseEventType.DOWN && canClick)
         {
             if (target.GetComponent<SpriteRenderer>().color.a != 1f) return;
 
@@ -161,7 +161,7 @@ public class MartianTowerDefense : MainGameScript {
 
     void StartButtonClicked (GameObject target, MouseEventType type)
     {
-        if (type == MouseEventType.MouseDown && canClick
+        if (type == MouseEventType.DOWN && canClick
         )
         {
             canClick = false;
@@ -274,7 +274,7 @@ public class MartianTowerDefense : MainGameScript {
     {
         if (attachedTower == null) return;
 
-	    if (type == MouseEventType.MouseDown && canClick)
+	    if (type == MouseEventType.DOWN && canClick)
 	    {
             // A cell with a child already holds a tower.
             if (target.transform.childCount > 0) return;

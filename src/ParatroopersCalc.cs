@@ -84,7 +84,7 @@ public class ParatroopersCalc : MainGameScript
     void HouseClicked (GameObject target, MouseEventType type)
     {
         // Houses already clicked wrongly this landing are ignored, so each costs only one life.
-        if (type == MouseEventType.MouseDown && canClick && !alreadyClicked.Contains(target))
+        if (type == MouseEventType.DOWN && canClick && !alreadyClicked.Contains(target))
         {
             int currentHouseIndex = System.Array.IndexOf (houses, target);
 

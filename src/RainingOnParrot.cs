@@ -73,7 +73,7 @@ public class RainingOnParrot : MonoBehaviour
 
     void IconClicked(ObjectSequence target, MouseEventType type)
     {
-        if (type != MouseEventType.MouseUpAsButton || !canClick)
+        if (type != MouseEventType.CLICK || !canClick)
             return;
 
         // iconsToClick and iconControllers must line up index by index.
@@ -125,7 +125,7 @@ public class RainingOnParrot : MonoBehaviour
 
     void ClickableBGClicked(GameObject target, MouseEventType type)
     {
-        if (type != MouseEventType.MouseUpAsButton || !canClick || !clickableBGController.canItemMove)
+        if (type != MouseEventType.CLICK || !canClick || !clickableBGController.canItemMove)
             return;
 
         if (currentItem == null)

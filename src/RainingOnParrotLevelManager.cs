@@ -68,7 +68,7 @@ public class RainingOnParrotLevelManager : MainGameScript
 
     void ReplayLevel(GameObject target, MouseEventType type)
     {
-        if (type == MouseEventType.MouseUpAsButton)
+        if (type == MouseEventType.CLICK)
             if (canClick)
             {
                 canClick = false;

@@ -19,7 +19,7 @@ public class ReloadBtn : MonoBehaviour
 
     private void ReloadClick(GameObject target, MouseEventType type)
     {
-        if(type == MouseEventType.MouseClicked)
+        if(type == MouseEventType.CLICK)
         {
             if(canClick)
             {

@@ -39,7 +39,7 @@ public class RotateGridPoperLevelManager : SelbeRio.Interface.MainGameScript
 
     void ReplayLevel(GameObject target, MouseEventType type)
     {
-        if (type == MouseEventType.MouseUpAsButton)
+        if (type == MouseEventType.CLICK)
         {
             sManager.Play(clickFXClip);
             showLevel();

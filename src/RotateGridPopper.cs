@@ -132,7 +132,7 @@ public class RotateGridPoper : MonoBehaviour
     /// <param name="type"></param>
     private void SmileyFaceClicked(ObjectSequence target, MouseEventType type)
     {
-        if ((type == MouseEventType.MOUSE_CLICK) && (canClick))
+        if ((type == MouseEventType.CLICK) && (canClick))
         {
             // Rebuilt for every click; CheckNeighbours fills it recursively with the same-picture
             // group connected to the clicked face.
@@ -310,7 +310,7 @@ public class RotateGridPoper : MonoBehaviour
     /// <param name="type">The MouseEvent type</param>
     private void ButtonClicked(GameObject target, MouseEventType type)
     {
-        if ((type == MouseEventType.MOUSE_CLICK) && (canClick))
+        if ((type == MouseEventType.CLICK) && (canClick))
         {
             //we don't want to be able to click until the animation is done
             canClick = false;

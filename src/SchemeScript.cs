@@ -74,7 +74,7 @@ public class SchemeScript : MainGameScript {
 
     void ClickedScheme(GameObject target, MouseEventType type)
     {
-        if(type == MouseEventType.ClickDown && canClick)
+        if(type == MouseEventType.DOWN && canClick)
         {
             // Clicks are blocked until the animation below re-enables them, so a double click
             // cannot score twice.

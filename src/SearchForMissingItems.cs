@@ -102,7 +102,7 @@ public class SearchForMissingItems : MainGameScript
 
     void ClickedHiddenObject(GameObject target, MouseEventType type)
     {
-        if (type == MouseEventType.MOUSE_CLICK && CanClick)
+        if (type == MouseEventType.CLICK && CanClick)
         {
             sManager.Play(goodFXClip);
 

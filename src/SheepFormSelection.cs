@@ -110,7 +110,7 @@ public class SheepFormSelection : MainGameScript {
 
     void ClickedCircle(GameObject target, SelbeRio.Events.MouseEventType type)
     {
-        if (type == SelbeRio.Events.MouseEventType.MOUSE_UP)
+        if (type == SelbeRio.Events.MouseEventType.UP)
         {
             if (canClick)
             {

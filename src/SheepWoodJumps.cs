@@ -84,7 +84,7 @@ public class SheepWoodJumps : MainGameScript
     /// </summary>
     private void OnSheepSelected(GameObject target, MouseEventType type)
     {
-        if(type == MouseEventType.MouseClicked)
+        if(type == MouseEventType.CLICK)
         {
             if(WoodClick)
             {
@@ -219,7 +219,7 @@ public class SheepWoodJumps : MainGameScript
     /// </summary>
     private void OnMouseClickWood(GameObject target, MouseEventType type)
     {
-        if (type == MouseEventType.MouseClicked)
+        if (type == MouseEventType.CLICK)
         {
             if (CanClick)
             {

@@ -199,7 +199,7 @@ public class SkateboarderSheep : MainGameScript
 	//Click behavior for words
 	void WordClicked(ObjectSequence target, MouseEventType type)
 	{
-		if(type == MouseEventType.MOUSE_UP && canClick && !alreadyClicked.Contains(target)){
+		if(type == MouseEventType.UP && canClick && !alreadyClicked.Contains(target)){
 			int index = Array.IndexOf(words,target);
 			
 			// The correct side was chosen at random in putQ; a right answer locks clicks until the
@@ -352,7 +352,7 @@ public class SkateboarderSheep : MainGameScript
 	//Click for relisten
 	void RelistenButtonClicked(GameObject target, MouseEventType type)
 	{
-		if(type == MouseEventType.MOUSE_UP && canClick){
+		if(type == MouseEventType.UP && canClick){
 			if(reListenSound != null){
 				if(! reListenSound.isPlaying){
 					reListenSound.Play();

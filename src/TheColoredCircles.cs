@@ -108,7 +108,7 @@ public class TheColoredCircles : MainGameScript
 
     private void SelectCircle(ObjectSequence target, MouseEventType type)
     {
-        if (type == MouseEventType.MouseDown && canClick)
+        if (type == MouseEventType.DOWN && canClick)
         {
             int targetIndex = System.Array.IndexOf(circles, target);
 

@@ -111,7 +111,7 @@ public class WilliamSheep : MainGameScript
 
     void RelistenButtonClicked(GameObject target, MouseEventType type)
     {
-        if (type == MouseEventType.MOUSE_UP)
+        if (type == MouseEventType.UP)
         {
             if (reListenSound != null)
             {
