@@ -20,7 +20,7 @@ public class SmartPinguinScript : MonoBehaviour {
             {
                 rb.velocity += Vector2.up * Physics2D.gravity.y * (fallMultiplier - 1) * Time.deltaTime;
             }
-            else if (rb.velocity.y > 0 & (!Input.GetButton("Jump") || !Input.GetKey(KeyCode.W) || !Input.GetKey(KeyCode.UpArrow)))
+            else if (rb.velocity.y > 0 & (!Input.GetButton("Jump") && !Input.GetKey(KeyCode.W) && !Input.GetKey(KeyCode.UpArrow)))
             {
                 // On the way up the rise is slowed by (lowJumpMultiplier - 1) times gravity unless
                 // the jump keys keep it going.
