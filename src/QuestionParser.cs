@@ -282,7 +282,7 @@ public class QuestionParser : MonoBehaviour
             
         }
         // Opens the save folder with the system's default handler before returning to the menu.
-        Process.Start(nativeDir);
+        Process.Start(new ProcessStartInfo(nativeDir) { UseShellExecute = true });
         Navigator.getInstance().LoadLevel("Interface");
 
     }
