@@ -20,8 +20,7 @@ public class CameraFollow : MonoBehaviour {
         if(follow)
         {
             float posX = Mathf.SmoothDamp(cam.transform.position.x, player.transform.position.x, ref velocity.x, smoothTimeX);
-            // The Y axis also uses smoothTimeX; smoothTimeY is never read.
-            float posY = Mathf.SmoothDamp(cam.transform.position.y, player.transform.position.y, ref velocity.y, smoothTimeX);
+            float posY = Mathf.SmoothDamp(cam.transform.position.y, player.transform.position.y, ref velocity.y, smoothTimeY);
 
             cam.transform.position = new Vector3(posX, posY, cam.transform.position.z);
 
