@@ -47,7 +47,7 @@ public class HedgehogSetupTests
         return game;
     }
 
-    // The season's DOTweenAnimation: its move is the scene's "MAIN_MOVE" tween, whose completion calls TweenComplete.
+    // The season's DOTweenAnimation: the scene's "MAIN_MOVE" tween, whose completion calls TweenComplete.
     static void SeasonTween(SetSeasonObjects seasons, int i)
     {
         GameObject season = seasons.Seasons.children[i];
@@ -69,7 +69,7 @@ public class HedgehogSetupTests
         HedgehogSetup game = Open(3, out SetSeasonObjects seasons);
         GameObject hog = game.gameObject, run = hog.transform.GetChild(0).gameObject;
         GameObject road = Tagged("road");
-        Host.Collide(hog, road);
+        Assert.True(Host.Collide(hog, road));
         Host.SetButton("Jump", true);
         Host.Frame();
         Assert.Equal(8f, hog.GetComponent<Rigidbody2D>().velocity.y);
