@@ -154,7 +154,7 @@ public class SheepRun : MainGameScript
     {
         // Jumping removes the lower collider so ground obstacles pass by.
         lowerCollider.enabled = false;
-        canPress = true;
+        canPress = false;
         sheep.Play("jumping_sheep");
     }
 
