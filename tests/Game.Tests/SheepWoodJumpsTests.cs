@@ -46,7 +46,7 @@ public class SheepWoodJumpsTests
         return game;
     }
 
-    /// <summary>The sheep that jump the fence, counted by colour until the boards open.</summary>
+    // The player counts by colour the sheep that jump the fence until the boards open.
     static int[] Count(SheepWoodJumps game)
     {
         HashSet<GameObject> seen = new HashSet<GameObject>();
