@@ -243,12 +243,12 @@ public class MartianTowerDefense : MainGameScript {
 
         sManager.Play(badFXClip);
 
-        // Each enemy reaching the city adds 0.1 to the bar's x scale; the tolerance of 1.001
+        // Each enemy reaching the city adds 0.1 to the bar's x scale; the tolerance of 0.999
         // absorbs float drift, so with an empty bar the tenth arrival ends the game.
         float cityLife = cityBarTransform.localScale.x;
         cityLife += 0.1f;
 
-        if (cityLife >= 1.001f)
+        if (cityLife >= 0.999f)
         {
             isGameOver = true;
             // Stops the spawning, moving and waiting coroutines so no further enemies arrive and
