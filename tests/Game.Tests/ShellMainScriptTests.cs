@@ -1,0 +1,99 @@
+using System.Linq;
+using SelbeRio.Visual;
+using UnityEngine;
+using Xunit;
+
+public class ShellMainScriptTests
+{
+    static GameObject delfin;
+
+    static ShellMainScript Build(int lives)
+    {
+        Scene.Open();
+        ShellMainScript game = Scene.Add<ShellMainScript>("Game");
+        game.lifeHUD = Scene.Lives(lives);
+        game.goodFX = Scene.Clip("good");
+        game.badFX = Scene.Clip("bad");
+        game.shells = new GameObject[6];
+        game.scoici = new GameObject[6];
+        for (int k = 0; k < 6; k++)
+        {
+            game.shells[k] = Scene.Obj("Shell" + k, null, typeof(SpriteRenderer), typeof(CircleCollider2D));
+            GameObject letter = Scene.Obj("letter", game.shells[k]);
+            foreach (char c in "ABCDEFGHIJKLMNOPQRSTUVW")
+            {
+                Scene.Obj(c.ToString(), letter, typeof(SpriteRenderer));
+            }
+            letter.AddComponent<ObjectSequence>();
+            game.scoici[k] = Scene.Obj("Scoica" + k);
+            for (int j = 0; j < 4; j++)
+            {
+                Scene.Obj("open" + j, game.scoici[k], typeof(SpriteRenderer));
+            }
+        }
+        game.frames = Enumerable.Range(0, 3).Select(i => Scene.Obj("frame" + i)).ToArray();
+        GameObject objects = Scene.Obj("Objects");
+        Scene.Obj("SEA", objects);
+        Scene.Obj("FIN", objects);
+        game.Objects = objects.AddComponent<ObjectSequence>();
+        game.ObjectsFramseTransform = Scene.Obj("ObjectsFrame").transform;
+        game.bomb = Host.BlankSprite("bomb");
+        game.shellCircleSprite = Host.BlankSprite("shell");
+        game.bombEffect = Scene.Prefab("Boom", typeof(ParticleSystemCleaner)).GetComponent<ParticleSystemCleaner>();
+        game.goodStarEffect = Scene.Prefab("Stars", typeof(ParticleSystemCleaner)).GetComponent<ParticleSystemCleaner>();
+        game.ToAsk = 1;
+        delfin = Scene.Obj("Delfin", null, typeof(CircleCollider2D));
+        Scene.Play();
+        return game;
+    }
+
+    // What the player sees on a shell: its letter, or nothing for the bomb.
+    static GameObject ShellShowing(ShellMainScript game, string letter)
+    {
+        return game.shells.First(s => s.transform.GetChild(0).gameObject.activeSelf == (letter != null)
+            && (letter == null || s.GetComponentInChildren<ObjectSequence>().CurrentChild.name == letter));
+    }
+
+    static void Touch(ShellMainScript game, GameObject shell)
+    {
+        Host.RunUntil(() => game.canCollide);
+        Assert.True(Host.Trigger(shell, delfin));
+    }
+
+    [Fact]
+    public void Touching_the_letters_in_word_order_spells_both_words_and_wins()
+    {
+        ShellMainScript game = Build(3);
+        for (int word = 0; word < 2; word++)
+        {
+            Host.RunUntil(() => game.canCollide);
+            foreach (char c in game.Objects.CurrentChild.name)
+            {
+                Touch(game, ShellShowing(game, c.ToString()));
+            }
+        }
+        Assert.True(Host.RunUntil(() => game.gameIsDead));
+        Assert.Equal(1, game.grade);
+        Assert.All(game.frames, f => Assert.Equal(-2f, f.transform.position.y));
+        Assert.Equal(3, game.lifeHUD._currentLifes);
+        Scene.NoErrors();
+    }
+
+    [Fact]
+    public void A_wrong_letter_costs_a_life_and_the_bomb_takes_the_last()
+    {
+        ShellMainScript game = Build(2);
+        Host.RunUntil(() => game.canCollide);
+        string word = game.Objects.CurrentChild.name;
+        GameObject wrong = game.shells.First(s => s.transform.GetChild(0).gameObject.activeSelf
+            && !word.Contains(s.GetComponentInChildren<ObjectSequence>().CurrentChild.name));
+        Touch(game, wrong);
+        Assert.Equal(1, game.lifeHUD._currentLifes);
+        Host.Run(0.5f);
+        Assert.Equal(Vector3.zero, wrong.transform.localScale);
+        Touch(game, ShellShowing(game, null));
+        Assert.True(game.gameIsDead);
+        Assert.Equal(0, game.grade);
+        Scene.NoErrors();
+    }
+}
