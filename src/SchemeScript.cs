@@ -168,20 +168,19 @@ public class SchemeScript : MainGameScript {
         goodIndex = GetGoodSchemeRnd.getRandom();
         int randomScheme=0;
 
+        // Drawn before the capsules are filled, so no decoy can show this round's picture. Loops
+        // without end once all 15 images have been used, so ToAsk must stay below 15.
+        do
+        {
+            GoodRandomSchemeIndex = GetAnRandomScheme.getRandom();
+        } while (usedImages.Contains(GoodRandomSchemeIndex));
+
+        usedImages.Add(GoodRandomSchemeIndex);
+
         for(int i=0;i<Capsule.Length;i++)
         {
             if(i==goodIndex)
             {
-                
-                // Loops without end once all 15 images have been used, so ToAsk must stay below
-                // 15.
-                do
-                {
-                    GoodRandomSchemeIndex = GetAnRandomScheme.getRandom();
-                } while (usedImages.Contains(GoodRandomSchemeIndex));
-
-                usedImages.Add(GoodRandomSchemeIndex);
-
                 Capsule[goodIndex].setCurrentChildIndex(GoodRandomSchemeIndex);
             }
             else
