@@ -8,6 +8,8 @@ public class SchemeScriptTests
     static SchemeScript Build(int lives)
     {
         Scene.Open();
+        // With this seed the picture pool refills during the ninth round's deal.
+        UnityEngine.Random.InitState(54);
         SchemeScript game = Scene.Add<SchemeScript>("game");
         game.lifeHUD = Scene.Lives(lives);
         game.goodFX = Scene.Clip();
@@ -22,7 +24,7 @@ public class SchemeScriptTests
             game.graphicSchemes[i] = Scene.Obj("scheme" + i, null, typeof(BoxCollider2D));
             game.Capsule[i] = Scene.Sequence("capsule" + i, 15, game.graphicSchemes[i]);
         }
-        game.ToAsk = 2;
+        game.ToAsk = 9;
         Scene.Play();
         Assert.True(Host.RunUntil(() => game.canClick, 3f));
         return game;
