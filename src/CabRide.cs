@@ -129,12 +129,6 @@ public class CabRide : MainGameScript
         // its start point.
         tCalc = new TimeCalculator(1f, 0.2f);
 
-        //randomize the three animals
-        foreach (ObjectSequence s in animals)
-        {
-            s.setCurrentChildIndex(animalRandom.getRandom(false));
-        }
-
         relistenBtn.GetOrAddComponent<MouseEventSystem>().MouseEvent+= RelistenButtonClicked;
 
         //put the first question
@@ -180,6 +174,11 @@ public class CabRide : MainGameScript
 
         //reset the randomizer as it could have some compiled rules from before
         animalRandom.randomRule.Reset();
+        //randomize the three animals
+        foreach (ObjectSequence s in animals)
+        {
+            s.setCurrentChildIndex(animalRandom.getRandom(false));
+        }
         //select a random good index
         goodIndex = (int)animals[goodIndexRandom.getRandom(false)].CurrentChildIndex;
 
