@@ -58,28 +58,28 @@ namespace DG.Tweening
             return found.Count > 0 ? found : null;
         }
 
-        public static int Kill(object targetOrId, bool complete = false)
+        public static int Kill(object targetOrId)
         {
             int n = 0;
             foreach (Tween t in tweens.ToArray())
             {
                 if (t.active && ((object)t.target == targetOrId || Equals(t.id, targetOrId)))
                 {
-                    t.Kill(complete);
+                    t.Kill();
                     n++;
                 }
             }
             return n;
         }
 
-        public static int KillAll(bool complete = false)
+        public static int KillAll()
         {
             int n = 0;
             foreach (Tween t in tweens.ToArray())
             {
                 if (t.active)
                 {
-                    t.Kill(complete);
+                    t.Kill();
                     n++;
                 }
             }

@@ -85,13 +85,13 @@ namespace DG.Tweening
             return Make(target, duration, () => from = target.localPosition, t => target.localPosition = Lerp(from, endValue, t, snapping));
         }
 
-        public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration)
         {
             float from = 0f;
             return Make(target, duration, () => from = target.localPosition.y, t =>
             {
                 Vector3 p = target.localPosition;
-                p.y = Lerp(from, endValue, t, snapping);
+                p.y = Lerp(from, endValue, t);
                 target.localPosition = p;
             });
         }
@@ -107,7 +107,7 @@ namespace DG.Tweening
             }, t => target.eulerAngles = Lerp(from, to, t));
         }
 
-        public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
+        public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration)
         {
             Vector3 from = Vector3.zero;
             Vector3 to = endValue;
@@ -169,7 +169,7 @@ namespace DG.Tweening
         }
 
         // Moves to endValue in numJumps arcs (at least one) rising jumpPower above the straight line.
-        public static Sequence DOJump(this Transform target, Vector3 endValue, float jumpPower, int numJumps, float duration, bool snapping = false)
+        public static Sequence DOJump(this Transform target, Vector3 endValue, float jumpPower, int numJumps, float duration)
         {
             int jumps = Math.Max(1, numJumps);
             Vector3 from = Vector3.zero;
@@ -178,13 +178,13 @@ namespace DG.Tweening
                 Vector3 p = Lerp(from, endValue, t);
                 float f = t * jumps - MathF.Floor(t * jumps);
                 p.y += jumpPower * 4f * f * (1f - f);
-                target.position = Lerp(p, p, 0f, snapping); // p, rounded when snapping
+                target.position = p;
             });
         }
 
-        public static int DOKill(this Component target, bool complete = false)
+        public static int DOKill(this Component target)
         {
-            return DOTween.Kill(target, complete);
+            return DOTween.Kill(target);
         }
 
         public static Tweener DOFade(this SpriteRenderer target, float endValue, float duration)

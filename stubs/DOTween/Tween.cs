@@ -115,35 +115,9 @@ namespace DG.Tweening
             }
         }
 
-        public void Complete()
+        public void Kill()
         {
-            if (!active)
-            {
-                return;
-            }
-            if (!started)
-            {
-                Start();
-                if (!active)
-                {
-                    return;
-                }
-            }
-            Finish();
-        }
-
-        public void Kill(bool complete = false)
-        {
-            if (complete)
-            {
-                Complete();
-            }
             DOTween.Remove(this);
-        }
-
-        public bool IsPlaying()
-        {
-            return active && playing;
         }
 
         public float ElapsedPercentage(bool includeLoops = true)

@@ -11,17 +11,15 @@ namespace UnityEngine
             CurrentState = stateName;
         }
 
-        public void Play(string stateName, int layer, float normalizedTime = float.NegativeInfinity)
+        public void Play(string stateName, int layer)
         {
             CurrentState = stateName;
         }
     }
 
-    // Emits nothing; it is alive for main.duration of game time after Play (a looping one until Stop).
+    // Emits nothing; it is alive for main.duration (1 s) of game time after Play.
     public class ParticleSystem : Component
     {
-        float duration = 1f;
-        bool loop;
         MinMaxCurve startLifetime = 5f;
         MinMaxCurve startSize = 1f;
         bool playing;
@@ -34,7 +32,7 @@ namespace UnityEngine
 
         public bool isPlaying
         {
-            get { return playing && (loop || Time.time < playStart + duration); }
+            get { return playing && Time.time < playStart + 1f; }
         }
 
         public bool IsAlive()
@@ -48,11 +46,6 @@ namespace UnityEngine
             playStart = Time.time;
         }
 
-        public void Stop()
-        {
-            playing = false;
-        }
-
         // As in Unity, a copy of the module still sets the system's values.
         public struct MainModule
         {
@@ -61,18 +54,6 @@ namespace UnityEngine
             internal MainModule(ParticleSystem system)
             {
                 this.system = system;
-            }
-
-            public float duration
-            {
-                get { return system.duration; }
-                set { system.duration = value; }
-            }
-
-            public bool loop
-            {
-                get { return system.loop; }
-                set { system.loop = value; }
             }
 
             public MinMaxCurve startLifetime
@@ -90,22 +71,11 @@ namespace UnityEngine
 
         public struct MinMaxCurve
         {
-            public float constantMax;
-
-            public MinMaxCurve(float constant)
-            {
-                constantMax = constant;
-            }
-
-            public float constant
-            {
-                get { return constantMax; }
-                set { constantMax = value; }
-            }
+            public float constant { get; set; }
 
             public static implicit operator MinMaxCurve(float constant)
             {
-                return new MinMaxCurve(constant);
+                return new MinMaxCurve { constant = constant };
             }
         }
     }

@@ -3,42 +3,25 @@ namespace UnityEngine
 {
     public class AudioClip : Object
     {
-        public int samples { get; private set; }
-        public int channels { get; private set; }
-        public int frequency { get; private set; }
-
-        public float length
-        {
-            get { return frequency > 0 ? (float)samples / frequency : 0f; }
-        }
+        public float length { get; private set; }
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
-            return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
+            return new AudioClip { name = name, length = frequency > 0 ? (float)lengthSamples / frequency : 0f };
         }
     }
 
-    // Play() is heard for clip.length of game time (forever when looping) until Stop(); so are one-shots.
+    // Play() is heard for clip.length of game time, or until Stop().
     public class AudioSource : Behaviour
     {
         public AudioClip clip { get; set; }
-        public float volume { get; set; } = 1f;
-        public bool loop { get; set; }
 
         bool playing;
         float playStart;
-        float oneShotEnd = float.NegativeInfinity;
 
         public bool isPlaying
         {
-            get
-            {
-                if (Time.time < oneShotEnd)
-                {
-                    return true;
-                }
-                return playing && clip != null && (loop || Time.time < playStart + clip.length);
-            }
+            get { return playing && clip != null && Time.time < playStart + clip.length; }
         }
 
         public void Play()
@@ -50,15 +33,6 @@ namespace UnityEngine
         public void Stop()
         {
             playing = false;
-            oneShotEnd = float.NegativeInfinity;
-        }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
-        {
-            if (clip != null)
-            {
-                oneShotEnd = Mathf.Max(oneShotEnd, Time.time + clip.length);
-            }
         }
     }
 }

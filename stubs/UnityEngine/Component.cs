@@ -1,5 +1,4 @@
 // Stand-in of the Unity engine: Component, Behaviour and MonoBehaviour.
-using System;
 using System.Collections;
 
 namespace UnityEngine
@@ -22,12 +21,6 @@ namespace UnityEngine
         public string tag
         {
             get { return gameObject.tag; }
-            set { gameObject.tag = value; }
-        }
-
-        public bool CompareTag(string value)
-        {
-            return gameObject.CompareTag(value);
         }
 
         public T GetComponent<T>()
@@ -35,24 +28,19 @@ namespace UnityEngine
             return gameObject.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type)
-        {
-            return gameObject.GetComponent(type);
-        }
-
         public T[] GetComponents<T>()
         {
             return gameObject.GetComponents<T>();
         }
 
-        public T GetComponentInChildren<T>(bool includeInactive = false)
+        public T GetComponentInChildren<T>()
         {
-            return gameObject.GetComponentInChildren<T>(includeInactive);
+            return gameObject.GetComponentInChildren<T>();
         }
 
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+        public T[] GetComponentsInChildren<T>()
         {
-            return gameObject.GetComponentsInChildren<T>(includeInactive);
+            return gameObject.GetComponentsInChildren<T>();
         }
 
         // Brings the scripts' state (Awake, OnEnable, OnDisable) in line with the object's.
@@ -81,11 +69,6 @@ namespace UnityEngine
                     Refresh();
                 }
             }
-        }
-
-        public bool isActiveAndEnabled
-        {
-            get { return isEnabled && gameObject != null && gameObject.activeInHierarchy; }
         }
     }
 
@@ -131,7 +114,7 @@ namespace UnityEngine
                 Host.Send(this, "OnDestroy");
             }
             Scheduler.StopCoroutines(this);
-            Scheduler.CancelInvoke(this, null);
+            Scheduler.CancelInvoke(this);
             Host.behaviours.Remove(this);
         }
 
@@ -148,11 +131,6 @@ namespace UnityEngine
         public void StopCoroutine(Coroutine routine)
         {
             Scheduler.Stop(routine);
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            Scheduler.Stop(this, routine);
         }
 
         public void StopAllCoroutines()
@@ -172,12 +150,7 @@ namespace UnityEngine
 
         public void CancelInvoke()
         {
-            Scheduler.CancelInvoke(this, null);
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            Scheduler.CancelInvoke(this, methodName);
+            Scheduler.CancelInvoke(this);
         }
     }
 }

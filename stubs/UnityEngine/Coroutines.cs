@@ -6,11 +6,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public class YieldInstruction
-    {
-    }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
 
@@ -20,11 +16,11 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction
+    public sealed class WaitForEndOfFrame
     {
     }
 
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
@@ -32,7 +28,7 @@ namespace UnityEngine
         internal bool atEndOfFrame;   // waits for the end of frame `frame`
         internal int frame;           // resumes no earlier than this frame
         internal double until;        // nor before this time
-        internal Func<bool> waitFor;  // nor while this is false (another coroutine, a load)
+        internal bool waiting;        // nor while another coroutine it yielded runs
         internal List<Coroutine> waiters = new List<Coroutine>();
     }
 
@@ -90,7 +86,7 @@ namespace UnityEngine
                 return;
             }
             c.atEndOfFrame = false;
-            c.waitFor = null;
+            c.waiting = false;
             c.until = 0;
             c.frame = Time.frameCount + 1;
             if (current is WaitForSeconds w)
@@ -110,10 +106,6 @@ namespace UnityEngine
             {
                 Wait(c, Start(c.owner, nested));
             }
-            else if (current is AsyncOperation op)
-            {
-                c.waitFor = () => op.isDone;
-            }
         }
 
         // The outer coroutine resumes as soon as the inner one ends.
@@ -121,7 +113,7 @@ namespace UnityEngine
         {
             if (!inner.done)
             {
-                outer.waitFor = () => false;
+                outer.waiting = true;
                 inner.waiters.Add(outer);
             }
         }
@@ -146,7 +138,7 @@ namespace UnityEngine
             foreach (Coroutine c in running.ToArray())
             {
                 if (!c.done && c.atEndOfFrame == endOfFrame && Time.frameCount >= c.frame
-                    && Time.now + Epsilon >= c.until && (c.waitFor == null || c.waitFor()))
+                    && Time.now + Epsilon >= c.until && !c.waiting)
                 {
                     Step(c);
                 }
@@ -159,17 +151,6 @@ namespace UnityEngine
             {
                 c.done = true;
                 running.Remove(c);
-            }
-        }
-
-        internal static void Stop(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (Coroutine c in running.ToArray())
-            {
-                if (c.owner == (object)owner && c.routine == routine)
-                {
-                    Stop(c);
-                }
             }
         }
 
@@ -189,9 +170,9 @@ namespace UnityEngine
             timers.Add(new Timer { owner = owner, method = method, due = Time.now + time, rate = rate });
         }
 
-        internal static void CancelInvoke(MonoBehaviour owner, string method)
+        internal static void CancelInvoke(MonoBehaviour owner)
         {
-            timers.RemoveAll(t => t.owner == (object)owner && (method == null || t.method == method));
+            timers.RemoveAll(t => t.owner == (object)owner);
         }
 
         // Fires the timers that are due (they fire on inactive objects and disabled behaviours too).

@@ -10,15 +10,10 @@ namespace UnityEngine
         internal bool asset;   // the root of a prefab (Host.MakePrefab)
         internal bool dying;   // being destroyed: its scripts are no longer live
         bool active = true;
-        string goName;
-
-        public GameObject() : this("New Game Object")
-        {
-        }
 
         public GameObject(string name)
         {
-            goName = name;
+            this.name = name;
             tag = "Untagged";
             transform = new Transform();
             transform.gameObject = this;
@@ -34,15 +29,7 @@ namespace UnityEngine
             }
         }
 
-        public override string name
-        {
-            get { return goName; }
-            set { goName = value; }
-        }
-
         public string tag { get; set; }
-
-        public int layer { get; set; }
 
         public Transform transform { get; private set; }
 
@@ -110,11 +97,6 @@ namespace UnityEngine
             }
         }
 
-        public bool CompareTag(string value)
-        {
-            return tag == value;
-        }
-
         public T AddComponent<T>() where T : Component
         {
             return (T)AddComponent(typeof(T));
@@ -124,12 +106,9 @@ namespace UnityEngine
         {
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type needed in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+                if (GetComponent(req.m_Type0) == null)
                 {
-                    if (needed != null && GetComponent(needed) == null)
-                    {
-                        AddComponent(needed);
-                    }
+                    AddComponent(req.m_Type0);
                 }
             }
             Component c = Attach(type);

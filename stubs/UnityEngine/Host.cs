@@ -271,7 +271,7 @@ namespace UnityEngine
             Input.Set(Input.hostMouse, button, down);
         }
 
-        public static Vector3 mousePosition { get; set; }
+        internal static Vector3 mousePosition { get; set; }
 
         public static void PointAt(Vector3 world)
         {
@@ -291,11 +291,6 @@ namespace UnityEngine
         public static bool Press(GameObject target)
         {
             return Pointer(target, "OnMouseDown", "OnMouseDrag");
-        }
-
-        public static bool Release(GameObject target)
-        {
-            return Pointer(target, "OnMouseUp", "OnMouseUpAsButton");
         }
 
         public static bool Hover(GameObject target)
@@ -365,8 +360,8 @@ namespace UnityEngine
             {
                 return false;
             }
-            Deliver(a, "OnCollisionEnter2D", new Collision2D { collider = cb, otherCollider = ca });
-            Deliver(b, "OnCollisionEnter2D", new Collision2D { collider = ca, otherCollider = cb });
+            Deliver(a, "OnCollisionEnter2D", new Collision2D { collider = cb });
+            Deliver(b, "OnCollisionEnter2D", new Collision2D { collider = ca });
             return true;
         }
 
@@ -393,9 +388,7 @@ namespace UnityEngine
 
         public static Sprite BlankSprite(string name)
         {
-            Sprite s = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), new Vector2(0.5f, 0.5f));
-            s.name = name;
-            return s;
+            return new Sprite { name = name };
         }
 
         public static AudioClip BlankClip(string name, float seconds = 1f)

@@ -20,11 +20,6 @@ namespace UnityEngine
             set { objectName = value; }
         }
 
-        public int GetInstanceID()
-        {
-            return instanceId;
-        }
-
         public override string ToString()
         {
             return name + " (" + GetType().FullName + ")";
@@ -49,11 +44,6 @@ namespace UnityEngine
             return !(a == b);
         }
 
-        public static implicit operator bool(Object o)
-        {
-            return !IsNull(o);
-        }
-
         public override bool Equals(object other)
         {
             if (other != null && !(other is Object))
@@ -73,34 +63,19 @@ namespace UnityEngine
             Host.ScheduleDestroy(obj, t);
         }
 
-        public static void DestroyImmediate(Object obj)
-        {
-            Host.DestroyNow(obj);
-        }
-
-        // Nothing is unloaded here (LoadScene destroys nothing), so this only has to exist.
+        // Nothing is unloaded here (scene loads destroy nothing), so this only has to exist.
         public static void DontDestroyOnLoad(Object target)
         {
         }
 
         public static T Instantiate<T>(T original) where T : Object
         {
-            return Cloner.Clone(original, null, null, null);
+            return Cloner.Clone(original, null, null);
         }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            return Cloner.Clone(original, position, rotation, null);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return Cloner.Clone(original, null, null, parent);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return Cloner.Clone(original, position, rotation, parent);
+            return Cloner.Clone(original, position, rotation);
         }
 
         public static T FindObjectOfType<T>() where T : Object
@@ -134,7 +109,7 @@ namespace UnityEngine
     {
         const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-        internal static T Clone<T>(T original, Vector3? position, Quaternion? rotation, Transform parent) where T : Object
+        internal static T Clone<T>(T original, Vector3? position, Quaternion? rotation) where T : Object
         {
             GameObject source = original as GameObject ?? (original is Component oc ? oc.gameObject : null);
             if (original == null || source == null)
@@ -152,20 +127,8 @@ namespace UnityEngine
             }
             copy.name = source.name + "(Clone)";
             Transform t = copy.transform;
-            if (parent != null)
-            {
-                t.SetParentRaw(parent);
-            }
-            else if (position == null)
-            {
-                t.position = source.transform.position;
-                t.rotation = source.transform.rotation;
-            }
-            if (position != null)
-            {
-                t.position = position.Value;
-                t.rotation = rotation.Value;
-            }
+            t.position = position ?? source.transform.position;
+            t.rotation = rotation ?? source.transform.rotation;
             copy.RefreshTree();
             return (T)map[original];
         }
@@ -177,7 +140,6 @@ namespace UnityEngine
             map[src] = go;
             map[source] = go.transform;
             go.tag = src.tag;
-            go.layer = src.layer;
             go.SetActiveRaw(src.activeSelf);
             go.transform.localPosition = source.localPosition;
             go.transform.localRotation = source.localRotation;
@@ -207,7 +169,7 @@ namespace UnityEngine
             return t != null && t != typeof(object) && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component);
         }
 
-        // Serialized fields (every field of the engine's own classes) copied, references re-pointed into the copy.
+        // Serialized fields (every field of the engine's own classes but [NonSerialized] ones) copied, references re-pointed into the copy.
         static void CopyFields(object source, object target, Type type, Dictionary<object, object> map)
         {
             for (Type t = type; HasFields(t); t = t.BaseType)
@@ -215,7 +177,7 @@ namespace UnityEngine
                 bool engine = t.Assembly == typeof(Object).Assembly;
                 foreach (FieldInfo f in t.GetFields(Fields))
                 {
-                    if (engine || IsSerialized(f))
+                    if (engine && !f.IsNotSerialized || IsSerialized(f))
                     {
                         f.SetValue(target, Copy(f.GetValue(source), map));
                     }
@@ -237,10 +199,6 @@ namespace UnityEngine
             Type type = value.GetType();
             if (value is Array a)
             {
-                if (a.Rank != 1)
-                {
-                    return a.Clone();
-                }
                 Array copy = Array.CreateInstance(type.GetElementType(), a.Length);
                 for (int i = 0; i < a.Length; i++)
                 {

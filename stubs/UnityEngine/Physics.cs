@@ -15,8 +15,7 @@ namespace UnityEngine
     public enum RigidbodyType2D
     {
         Dynamic = 0,
-        Kinematic = 1,
-        Static = 2
+        Kinematic = 1
     }
 
     public class Rigidbody2D : Component
@@ -25,7 +24,6 @@ namespace UnityEngine
         public float angularVelocity { get; set; }
         public RigidbodyType2D bodyType { get; set; }
         public float gravityScale { get; set; } = 1f;
-        public float mass { get; set; } = 1f;
 
         public bool isKinematic
         {
@@ -33,61 +31,37 @@ namespace UnityEngine
             set { bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
         }
 
-        // Only a dynamic body is moved by forces; a force acts for one physics step.
+        // Only a dynamic body (of mass 1) is moved by forces; a force acts for one physics step (0.02 s).
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
         {
             if (bodyType != RigidbodyType2D.Dynamic)
             {
                 return;
             }
-            Vector2 dv = force / mass;
-            velocity += mode == ForceMode2D.Impulse ? dv : dv * Time.fixedDeltaTime;
+            velocity += mode == ForceMode2D.Impulse ? force : force * 0.02f;
         }
     }
 
     public class Collider2D : Behaviour
     {
         public bool isTrigger { get; set; }
-        public Vector2 offset { get; set; }
-
-        public Rigidbody2D attachedRigidbody
-        {
-            get
-            {
-                for (Transform t = transform; t != null; t = t.parent)
-                {
-                    Rigidbody2D body = t.GetComponent<Rigidbody2D>();
-                    if (body != null)
-                    {
-                        return body;
-                    }
-                }
-                return null;
-            }
-        }
     }
 
     public class BoxCollider2D : Collider2D
     {
-        public Vector2 size { get; set; } = Vector2.one;
     }
 
     public class CircleCollider2D : Collider2D
     {
-        public float radius { get; set; } = 0.5f;
     }
 
     public class PolygonCollider2D : Collider2D
     {
     }
 
-    // Filled by the host: collider is the other object's, otherCollider this object's.
+    // Filled by the host: collider is the other object's.
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
-        public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return collider.transform; } }
-        public Rigidbody2D rigidbody { get { return collider.attachedRigidbody; } }
     }
 }

@@ -6,9 +6,7 @@ namespace UnityEngine
 {
     public class Renderer : Component
     {
-        public bool enabled { get; set; } = true;
         public string sortingLayerName { get; set; } = "Default";
-        public int sortingOrder { get; set; }
     }
 
     public class SpriteRenderer : Renderer
@@ -16,18 +14,10 @@ namespace UnityEngine
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
         public bool flipX { get; set; }
-        public bool flipY { get; set; }
     }
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
-        {
-            return new Sprite { texture = texture, rect = rect };
-        }
     }
 
     public class Texture : Object
@@ -36,32 +26,17 @@ namespace UnityEngine
         public int height { get; protected set; }
     }
 
-    // Pixels are kept bottom row first, as in Unity.
+    // Nothing is drawn, so a texture stays blank (transparent black), whatever is read into it.
     public class Texture2D : Texture
     {
-        readonly Color[] pixels;
-
         public Texture2D(int width, int height)
         {
             this.width = width;
             this.height = height;
-            pixels = new Color[width * height];
         }
 
-        // Nothing is rendered, so what is read is blank.
         public void ReadPixels(Rect source, int destX, int destY)
         {
-            for (int y = 0; y < (int)source.height; y++)
-            {
-                for (int x = 0; x < (int)source.width; x++)
-                {
-                    int px = destX + x, py = destY + y;
-                    if (px >= 0 && py >= 0 && px < width && py < height)
-                    {
-                        pixels[py * width + px] = Color.clear;
-                    }
-                }
-            }
         }
 
         public void Apply()
@@ -70,29 +45,11 @@ namespace UnityEngine
 
         public byte[] EncodeToPNG()
         {
-            byte[] data = new byte[width * height * 4];
-            for (int y = 0; y < height; y++)
-            {
-                for (int x = 0; x < width; x++)
-                {
-                    Color c = pixels[(height - 1 - y) * width + x];
-                    int i = (y * width + x) * 4;
-                    data[i] = ToByte(c.r);
-                    data[i + 1] = ToByte(c.g);
-                    data[i + 2] = ToByte(c.b);
-                    data[i + 3] = ToByte(c.a);
-                }
-            }
             using (MemoryStream stream = new MemoryStream())
             {
-                new ImageWriter().WritePng(data, width, height, ColorComponents.RedGreenBlueAlpha, stream);
+                new ImageWriter().WritePng(new byte[width * height * 4], width, height, ColorComponents.RedGreenBlueAlpha, stream);
                 return stream.ToArray();
             }
-        }
-
-        static byte ToByte(float f)
-        {
-            return (byte)Mathf.RoundToInt(Mathf.Clamp01(f) * 255f);
         }
     }
 
@@ -113,12 +70,9 @@ namespace UnityEngine
         public static int height { get { return 1080; } }
     }
 
-    // An orthographic camera that looks down the z axis; its rotation is ignored.
+    // An orthographic camera (size 5) that looks down the z axis; its rotation is ignored.
     public class Camera : Behaviour
     {
-        public bool orthographic { get; set; } = true;
-        public float orthographicSize { get; set; } = 5f;
-
         public static Camera main
         {
             get
@@ -136,7 +90,7 @@ namespace UnityEngine
 
         float UnitsPerPixel
         {
-            get { return 2f * orthographicSize / Screen.height; }
+            get { return 2f * 5f / Screen.height; }
         }
 
         public Vector3 ScreenToWorldPoint(Vector3 position)
@@ -159,7 +113,5 @@ namespace UnityEngine
     public class Light : Behaviour
     {
         public float spotAngle { get; set; } = 30f;
-        public float intensity { get; set; } = 1f;
-        public Color color { get; set; } = Color.white;
     }
 }

@@ -36,18 +36,10 @@ namespace UnityEngine
             switch (Path.GetExtension(file).ToLowerInvariant())
             {
                 case ".png":
-                case ".jpg":
-                case ".jpeg":
-                case ".bmp":
-                case ".tga":
-                case ".gif":
-                case ".psd":
                     return new Sprite { name = name };
                 case ".wav":
                     return ReadWav(file, name);
                 case ".json":
-                case ".txt":
-                case ".bytes":
                     return new TextAsset(File.ReadAllText(file)) { name = name };
                 default:
                     return null;
@@ -79,12 +71,10 @@ namespace UnityEngine
             return AudioClip.Create(name, dataSize / Math.Max(1, channels * bits / 8), channels, frequency, false);
         }
 
-        // Nothing is held, so this completes at once.
+        // Nothing is held, so there is nothing to unload.
         public static AsyncOperation UnloadUnusedAssets()
         {
-            AsyncOperation op = new AsyncOperation { sceneName = SceneManagement.SceneManager.activeScene };
-            op.TryComplete();
-            return op;
+            return new AsyncOperation();
         }
     }
 

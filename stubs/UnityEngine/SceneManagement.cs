@@ -4,51 +4,23 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class AsyncOperation : YieldInstruction
+    public class AsyncOperation
     {
-        Action<AsyncOperation> onCompleted;
         internal string sceneName;
 
-        public bool isDone { get; private set; }
+        public event Action<AsyncOperation> completed;
 
-        public float progress { get; private set; }
-
-        public bool allowSceneActivation { get; set; } = true;
-
-        // A handler added after completion is called at once, as in Unity.
-        public event Action<AsyncOperation> completed
+        internal void Complete()
         {
-            add
-            {
-                onCompleted += value;
-                if (isDone)
-                {
-                    value(this);
-                }
-            }
-            remove { onCompleted -= value; }
-        }
-
-        // Completes when scene activation is allowed; otherwise stays at 0.9, as Unity does.
-        internal bool TryComplete()
-        {
-            if (!allowSceneActivation)
-            {
-                progress = 0.9f;
-                return false;
-            }
             SceneManagement.SceneManager.activeScene = sceneName;
-            isDone = true;
-            progress = 1f;
             try
             {
-                onCompleted?.Invoke(this);
+                completed?.Invoke(this);
             }
             catch (Exception e)
             {
                 Debug.LogException(e);
             }
-            return true;
         }
     }
 }
@@ -93,10 +65,8 @@ namespace UnityEngine.SceneManagement
         {
             foreach (AsyncOperation op in loading.ToArray())
             {
-                if (op.TryComplete())
-                {
-                    loading.Remove(op);
-                }
+                op.Complete();
+                loading.Remove(op);
             }
         }
     }

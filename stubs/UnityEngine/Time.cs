@@ -12,8 +12,6 @@ namespace UnityEngine
 
         public static float deltaTime { get; internal set; } = 1f / 60f;
 
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-
         public static int frameCount { get; internal set; }
     }
 }

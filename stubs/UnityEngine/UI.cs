@@ -3,27 +3,16 @@ using UnityEngine.Events;
 
 namespace UnityEngine.UI
 {
-    public class Graphic : Behaviour
-    {
-        public Color color { get; set; } = Color.white;
-    }
-
-    public class Text : Graphic
+    public class Text : Behaviour
     {
         public string text { get; set; } = "";
     }
 
-    public class Image : Graphic
+    public class Image : Behaviour
     {
-        public Sprite sprite { get; set; }
     }
 
-    public class Selectable : Behaviour
-    {
-        public bool interactable { get; set; } = true;
-    }
-
-    public class Button : Selectable
+    public class Button : Behaviour
     {
         public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
 
@@ -33,7 +22,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class InputField : Selectable
+    public class InputField : Behaviour
     {
         public string text { get; set; } = "";
     }
