@@ -261,10 +261,11 @@ public class QuestionParser : MonoBehaviour
         yield return new WaitForEndOfFrame();
 
         
-        // The folder under Documents must already exist, because File.WriteAllBytes does not
-        // create directories.
-        string nativeDir = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments) + "/"
+        // Documents and the folder under it are created when missing, because File.WriteAllBytes
+        // does not create directories.
+        string nativeDir = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments, Environment.SpecialFolderOption.Create) + "/"
                                                                                        + ProductConfig.getInstance().SAVEFILE_FOLDER_NAME + "/";
+        Directory.CreateDirectory(nativeDir);
         bool good = false;
         int counter = 1;
         // Picks the first free number. With diploma1.png and diploma2.png present, it writes

@@ -56,7 +56,6 @@ public class QuestionParserTests
         {
             Environment.SetEnvironmentVariable("HOME", temp);
             string folder = Path.Combine(temp, "Documents", ProductConfig.getInstance().SAVEFILE_FOLDER_NAME);
-            Directory.CreateDirectory(folder);
             Build();
             Answer(true);
             Assert.Equal(1, quiz.indicators[8].CurrentChildIndex);
