@@ -172,6 +172,7 @@ public class ShellMainScript : SelbeRio.Interface.MainGameScript
         {
             // Restores the scale of shells shrunk by a bad hit in the previous round.
             shells[j].transform.DOScale(1f, 0f);
+            shells[j].GetComponent<SpriteRenderer>().DOFade(1f, 0f);
             if (usedPositions.Contains(j))
             {
                 continue;

@@ -67,6 +67,8 @@ public class ShellMainScriptTests
         for (int word = 0; word < 2; word++)
         {
             Host.RunUntil(() => game.canCollide);
+            // Shells collected in the first word, the bomb's among them, are visible again.
+            Assert.All(game.shells, s => Assert.Equal(1f, s.GetComponent<SpriteRenderer>().color.a));
             foreach (char c in game.Objects.CurrentChild.name)
             {
                 Touch(game, ShellShowing(game, c.ToString()));
