@@ -174,7 +174,9 @@ public class CoconutSimonSays : SelbeRio.Interface.MainGameScript
     void playAnimation()
     {
         StartCoroutine(knockOnCoconuts(questions));
-        // Clicks on the replay button are blocked until the animation sets canAskNext again.
+        // Coconut clicks are blocked until the knocks end, and replay clicks until the animation
+        // sets canAskNext again.
+        canClick = false;
         canAskNext = false;
         this.replayButton.SetActive(false);
         clickIndex = 0;

@@ -105,8 +105,10 @@ public class RainingOnParrotLevelManager : MainGameScript
                 Debug.Log("END GAME BAD");
                 if (currentLevel != null)
                 {
-                    // Passes the component itself to Destroy, not its GameObject.
-                    Destroy(currentLevel);
+                    // The lost level goes with its GameObject, and its done event no longer
+                    // reaches levelDone, so no further level is built after die.
+                    currentLevel.RainingOnParrotLevelDone -= levelDone;
+                    Destroy(currentLevel.gameObject);
                     currentLevel = null;
                 }
                 this.die(0);

@@ -316,8 +316,9 @@ public class SkateboarderSheep : MainGameScript
             {
                 sheepAngle = 89;
             }
-            else if(sheepAngle == 0)
+            else if(sheepAngle >= 0)
             {
+                sheepAngle = 0;
                 stopSheepMovement = true;
             }
 
@@ -329,8 +330,9 @@ public class SkateboarderSheep : MainGameScript
             {
                 sheepAngle = -89;
             }
-            else if (sheepAngle == 0)
+            else if (sheepAngle <= 0)
             {
+                sheepAngle = 0;
                 stopSheepMovement = true;
             }
         }

@@ -78,9 +78,14 @@ public class RainingOnParrotLevelManagerTests
     public void A_wet_parrot_at_the_last_life_fails()
     {
         RainingOnParrotLevelManager game = Build(1);
-        Assert.Equal(Color.black, Play(game, true).parrotSpriteRenderer.color);
+        RainingOnParrot level = Play(game, true);
+        Assert.Equal(Color.black, level.parrotSpriteRenderer.color);
         Assert.True(game.gameIsDead);
         Assert.Equal(0, game.grade);
+        // The lost level leaves the screen, and no further level is built after the game is over.
+        Host.Run(2f);
+        Assert.True(level.parrot == null);
+        Assert.Empty(Object.FindObjectsOfType<RainingOnParrot>());
         Scene.NoErrors();
     }
 }
