@@ -133,7 +133,8 @@ public class GatherResourceOnMars : MainGameScript
     }
 
     /// <summary>
-    /// Unhooks the click handler so a destroyed robot can no longer be selected.
+    /// Unhooks the click handler so a destroyed robot can no longer be selected; a dying selected
+    /// robot is dropped so another can be selected.
     /// </summary>
     public void RemoveGoodRobotFromList(GameObject goodRobotDieing)
     {
@@ -141,6 +142,12 @@ public class GatherResourceOnMars : MainGameScript
         {
             goodRobotDieing.GetComponent<MouseEventSystem>().MouseEvent -= GoodRobotClicked;
             goodRobots.Remove(goodRobotDieing);
+
+            if (goodRobotDieing == currentGoodRobotClicked)
+            {
+                currentGoodRobotClicked = null;
+                canGoodRobotBeClicked = true;
+            }
         }
     }
 

@@ -28,6 +28,10 @@ public class GoodRobotController : MonoBehaviour {
     /// First is the reserved spot index to free later, Second its world position.
     /// </summary>
     private Tuple<int, Vector3> currentMountainPosition;
+    /// <summary>
+    /// The mountain whose spot currentMountainPosition holds reserved; null once it is freed.
+    /// </summary>
+    private MartianMountainController reservedMountain;
 
     public float amountMined = 0.05f;
     public float life = 45.0f;
@@ -48,7 +52,11 @@ public class GoodRobotController : MonoBehaviour {
         if (mountainToMine == null || middlePoint == null || factoryToDeliver == null)
             return;
 
+        // A spot still held from the previous assignment is freed before the new one is reserved.
+        if (reservedMountain != null)
+            reservedMountain.FreeUpSpot(currentMountainPosition.First);
         currentMountainPosition = mountainToMine.GetFreeSpot();
+        reservedMountain = mountainToMine;
         // Leg times are computed once per assignment and reused for every later trip.
         moveToMountainTime = timeCalc.calcTime(middlePoint.position, currentMountainPosition.Second);
         moveToFactoryTime = timeCalc.calcTime(middlePoint.position, factoryToDeliver.position);
@@ -74,6 +82,7 @@ public class GoodRobotController : MonoBehaviour {
             return;
 
         currentMountainPosition = mountainToMine.GetFreeSpot();
+        reservedMountain = mountainToMine;
 
         thisTransform.DOScale(Vector3.one * 0.5f, moveToMountainTime).SetEase(Ease.InOutQuad);
         thisTransform.DOMove(currentMountainPosition.Second, moveToMountainTime).SetEase(Ease.OutQuad).OnComplete(() =>
@@ -100,6 +109,7 @@ public class GoodRobotController : MonoBehaviour {
             {
                 // The spot is released only when the robot actually leaves, after the delay.
                 mountainToMine.FreeUpSpot(currentMountainPosition.First);
+                reservedMountain = null;
                 thisSequence.setCurrentChildIndex(minedSequenceIndex);
             }).OnComplete(GoToFactory);
         }
@@ -142,6 +152,9 @@ public class GoodRobotController : MonoBehaviour {
         if(lifeCounter >= life)
         {
             mainScript.RemoveGoodRobotFromList(gameObject);
+            // A robot dying on its way to or at its spot frees it for the others.
+            if (reservedMountain != null)
+                reservedMountain.FreeUpSpot(currentMountainPosition.First);
             thisTransform.DOKill();
             Destroy(gameObject);
         }

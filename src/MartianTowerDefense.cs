@@ -315,8 +315,10 @@ public class MartianTowerDefense : MainGameScript {
         // so a rejected placement leaves the grid unchanged.
         grid[x][y].GetComponent<CellController>().isOccupied = true;
 
-        // Both lists are rebuilt on every call, so the last successful or failed check decides the
-        // route enemies follow.
+        // Both lists are rebuilt on every call; a failed check puts the previous route back, so the
+        // last successful check decides the route enemies follow.
+        List<Point> lastPath = enemyPath;
+        List<GameObject> lastPathObjects = enemyPathObjects;
         enemyPath = new List<Point>();
         enemyPathObjects = new List<GameObject>();
 
@@ -546,6 +548,12 @@ public class MartianTowerDefense : MainGameScript {
         grid[x][y].GetComponent<CellController>().isOccupied = false;
 
         ret = enemyPath[enemyPath.Count-1].x == cityEndX && enemyPath[enemyPath.Count-1].y == cityEndY;
+
+        if (!ret)
+        {
+            enemyPath = lastPath;
+            enemyPathObjects = lastPathObjects;
+        }
 
         return ret;
     }

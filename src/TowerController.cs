@@ -57,11 +57,13 @@ public class TowerController : MonoBehaviour
 
         if (enemyToShoot != null)
         {
+            // The target is kept for this bullet, as the next shot reassigns enemyToShoot.
+            GameObject target = enemyToShoot;
             GameObject bullet =  Instantiate (bulletPrefab, thisTransform.position, Quaternion.identity) as GameObject;
 
-            bullet.transform.DOMove (enemyToShoot.transform.position, bulletMoveSpeed).SetEase(Ease.Linear)
+            bullet.transform.DOMove (target.transform.position, bulletMoveSpeed).SetEase(Ease.Linear)
             .OnComplete(() => {
-                DamageTheEnemy(enemyToShoot, bullet);
+                DamageTheEnemy(target, bullet);
             });
         }
     }

@@ -79,6 +79,21 @@ public class MartianTowerDefenseTests
     }
 
     [Fact]
+    public void A_rejected_tower_leaves_the_route_to_the_city()
+    {
+        Build();
+        game.towerPrefabs[0].GetComponent<TowerController>().damage = 0;
+        Scene.Click(game.towers[0]);
+        Scene.Click(Cell(1, 0));
+        Scene.Click(game.towers[0]);
+        Scene.Click(Cell(0, 1));
+        Assert.Equal(0, Cell(0, 1).transform.childCount);
+        Scene.Click(game.startButton);
+        Assert.True(Host.RunUntil(() => Cell(0, 5).transform.childCount > 0, 10));
+        Scene.NoErrors();
+    }
+
+    [Fact]
     public void Enemies_reaching_the_city_fill_its_bar_and_lose()
     {
         Build();
@@ -89,6 +104,7 @@ public class MartianTowerDefenseTests
         }
         Assert.Equal(0, game.grade);
         Assert.False(game.cityTransform.gameObject.activeSelf);
+        Assert.Equal(1f, game.cityBarTransform.localScale.x, 3);
         Scene.NoErrors();
     }
 }
