@@ -140,9 +140,9 @@ public class RotateGridPoper : MonoBehaviour
 
             CheckNeighbours(target.gameObject);
 
-            // Groups of fewer than three only get the parrot's other mouth picture and change
-            // nothing.
-            if (smileyFacesToRemove.Count >= 3)
+            // Groups of fewer than three, and picture zero faces (fixed blocks), only get the
+            // parrot's other mouth picture and change nothing.
+            if ((smileyFacesToRemove.Count >= 3) && (target.CurrentChildIndex != 0))
             {
                 canClick = false;
 

@@ -77,9 +77,8 @@ public class SearchForMissingItems : MainGameScript
         // advance; the same item can be drawn twice.
         for (int i = 0; i < 2; i++)
         {
-            // The int overload of Random.Range excludes its upper bound, so with the extra minus
-            // one the last child is never picked.
-            int ohh = UnityEngine.Random.Range(0, RightImageSequence.CurrentChild.transform.GetChild(0).transform.childCount - 1);
+            // The int overload of Random.Range excludes its upper bound, so any child can be picked.
+            int ohh = UnityEngine.Random.Range(0, RightImageSequence.CurrentChild.transform.GetChild(0).transform.childCount);
             RightImageSequence.CurrentChild.transform.GetChild(0).transform.GetChild(ohh).gameObject.GetComponent<SpriteRenderer>().DOFade(1, 0);
             RightImageSequence.CurrentChild.transform.GetChild(0).transform.GetChild(ohh).gameObject.GetComponent<PolygonCollider2D>().enabled = false;
         }

@@ -243,9 +243,14 @@ public class TheColoredCircles : MainGameScript
         Asked++;
         for (int i = 0; i < Tucan.transform.childCount; i++)
         {
-            // Runs once per toucan child, so the nested callbacks, and the jump, fire once for
-            // each child.
-            Tucan.transform.GetChild(i).transform.DORotate(Vector3.zero, 0.1f).SetEase(Ease.Linear).SetDelay(0.2f).OnComplete(()=> {
+            // Every toucan child turns back, but only the first child's turn carries the throw,
+            // so the ring is moved and jumped once.
+            Tween turnBack = Tucan.transform.GetChild(i).transform.DORotate(Vector3.zero, 0.1f).SetEase(Ease.Linear).SetDelay(0.2f);
+            if (i > 0)
+            {
+                continue;
+            }
+            turnBack.OnComplete(()=> {
 
                 circles[targetIndex].transform.parent = Tucan.transform;
 

@@ -58,6 +58,8 @@ public class TheColoredCirclesTests
         {
             Scene.Click(ring.gameObject);
             Assert.True(Host.RunUntil(() => !ring.GetComponent<SequenceMouseEvent>().enabled, 5f));
+            // One throw per pick, whatever the toucan's child count: a single landing effect.
+            Assert.Single(Object.FindObjectsOfType<ParticleSystemCleaner>());
             // Physics drops the thrown ring onto the giraffe.
             Assert.True(Host.Collide(ring.gameObject, game.giraffeBody));
             Assert.Equal(RigidbodyType2D.Dynamic, ring.GetComponent<Rigidbody2D>().bodyType);
