@@ -166,8 +166,8 @@ public class SheepShootTheWolf : MainGameScript
             };
             if (Input.GetMouseButtonDown(0) || Input.GetMouseButtonDown(1)) {
                 if (hasPosition) {
-                    // c1 is only refreshed when the bar is nearly empty or nearly full; in between
-                    // it keeps its last value.
+                    // c1 is set when the bar is nearly full and cleared by a throw or a nearly empty
+                    // bar; in between it keeps its last value.
                     if (barr[0].transform.localScale.x <= 0.1f) {
                         c1 = false;
                     }
@@ -175,6 +175,7 @@ public class SheepShootTheWolf : MainGameScript
                         c1 = true;
                     };
                     if (c1) {
+                        c1 = false;
                         barr[0].transform.DOScaleX(0, 1).SetEase(Ease.Linear).OnComplete(() => barr[0].transform.DOScaleX(1,2.5f).SetEase(Ease.Linear).SetDelay(3));
                         GameObject bol = Instantiate(vegetables[0], launchPoints[0].position, Quaternion.identity);
                         Geom.launchObj(bol, launchPoints[0].position, target, this.speed);
@@ -206,6 +207,7 @@ public class SheepShootTheWolf : MainGameScript
                         c2 = true;
                     };
                     if (c2) {
+                        c2 = false;
                         barr[1].transform.DOScaleX(0, 1).SetEase(Ease.Linear).OnComplete(() => barr[1].transform.DOScaleX(1,2.5f).SetEase(Ease.Linear).SetDelay(3));
                         GameObject bol = Instantiate(vegetables[1], launchPoints[1].position, Quaternion.identity);
                         Geom.launchObj(bol, launchPoints[1].position, target, this.speed);

@@ -109,9 +109,10 @@ public class SheepWoodJumps : MainGameScript
                             die(0);
                             return;
                         }
-                        sheepWoods[woodTarget].transform.DOScale(1.1f, 0.5f).SetEase(Ease.OutBounce).OnComplete(() =>
+                        Transform wrongWood = sheepWoods[woodTarget].transform;
+                        wrongWood.DOScale(1.1f, 0.5f).SetEase(Ease.OutBounce).OnComplete(() =>
                         {
-                            sheepWoods[woodTarget].transform.DOScale(1f, 0.5f).SetEase(Ease.OutBounce);
+                            wrongWood.DOScale(1f, 0.5f).SetEase(Ease.OutBounce);
                         });
                         // The wrong board's collider is switched off so the same mistake cannot be
                         // clicked again.
@@ -154,9 +155,10 @@ public class SheepWoodJumps : MainGameScript
                             die(0);
                             return;
                         }
-                        sheepWoods[woodTarget].transform.DOScale(1.1f, 0.5f).SetEase(Ease.OutBounce).OnComplete(() =>
+                        Transform wrongWood = sheepWoods[woodTarget].transform;
+                        wrongWood.DOScale(1.1f, 0.5f).SetEase(Ease.OutBounce).OnComplete(() =>
                         {
-                            sheepWoods[woodTarget].transform.DOScale(1f, 0.5f).SetEase(Ease.OutBounce);
+                            wrongWood.DOScale(1f, 0.5f).SetEase(Ease.OutBounce);
                         });
                         sheepWoods[woodTarget].GetComponent<BoxCollider2D>().enabled = false;
 

@@ -57,9 +57,11 @@ public class WolfRunner : MonoBehaviour
         {
             stopTrigger = false;
             Destroy(other.gameObject);
-            // Stops the running tween so its OnComplete does not also schedule a respawn alongside
-            // the fade one.
+            // Stops the running tween, and an earlier hit's fade or pending respawn, so only this
+            // hit's fade schedules a respawn.
             transform.DOKill();
+            GetComponent<SpriteRenderer>().DOKill();
+            StopAllCoroutines();
             Instantiate(wolfEffect, transform.position, transform.rotation);
             mainScript.sManager.Play(mainScript.goodFXClip);
             GetComponent<SpriteRenderer>().DOFade(0, 0.5f).SetEase(Ease.Linear).OnComplete(() =>
@@ -67,7 +69,10 @@ public class WolfRunner : MonoBehaviour
                 transform.position = WolfInitialPosition;
                 GetComponent<SpriteRenderer>().DOFade(1, 0.5f).SetEase(Ease.Linear);
                 stopTrigger = true;
-                StartCoroutine(WolfNewInstance(Delay));
+                if (canInvoke)
+                {
+                    StartCoroutine(WolfNewInstance(Delay));
+                }
             });
         }
         if (other.name.Contains("bullet2"))
