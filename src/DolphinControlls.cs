@@ -187,6 +187,8 @@ public class DolphinControlls : SelbeRio.Interface.MainGameScript {
             if (type == MouseEventType.DOWN && canClick)
             {
                 dolphin.transform.DOKill();
+                // The killed swim's OnComplete no longer runs, so its left-facing flip is cleared here.
+                dolphin.transform.localScale = Vector3.one;
 
                 this.dolphin.setCurrentChildIndex(1);
                 dolphin.transform.LookAt2D(target.transform);

@@ -148,20 +148,19 @@ public class ShellMainScript : SelbeRio.Interface.MainGameScript
 
         // activate frames
         MaxActivatedFrames = str.Length;
-        // Frames are shown in word order, so frames needs at least as many entries as the longest
-        // name.
-        for( int j = 0; j < MaxActivatedFrames; j++)
+        // Frames are shown in word order and those past the word hidden, so frames needs at least
+        // as many entries as the longest name.
+        for( int j = 0; j < frames.Length; j++)
         {
-            frames[j].SetActive(true);
+            frames[j].SetActive(j < MaxActivatedFrames);
         }
 
         // Set Bomb Sprite
         int j1 = 0;
         do
         {
-            // The int overload of Random.Range excludes its maximum, so the last shell can never
-            // be the bomb.
-            bombIndex = Random.Range(0, shells.Length - 1);
+            // The int overload of Random.Range excludes its maximum, so any shell can be the bomb.
+            bombIndex = Random.Range(0, shells.Length);
         } while (usedPositions.Contains(bombIndex));
 
         shells[bombIndex].GetComponent<SpriteRenderer>().sprite = this.bomb;

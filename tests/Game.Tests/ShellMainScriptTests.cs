@@ -7,16 +7,16 @@ public class ShellMainScriptTests
 {
     static GameObject delfin;
 
-    static ShellMainScript Build(int lives)
+    static ShellMainScript Build(int lives, int shellCount = 6, params string[] words)
     {
         Scene.Open();
         ShellMainScript game = Scene.Add<ShellMainScript>("Game");
         game.lifeHUD = Scene.Lives(lives);
         game.goodFX = Scene.Clip("good");
         game.badFX = Scene.Clip("bad");
-        game.shells = new GameObject[6];
-        game.scoici = new GameObject[6];
-        for (int k = 0; k < 6; k++)
+        game.shells = new GameObject[shellCount];
+        game.scoici = new GameObject[shellCount];
+        for (int k = 0; k < shellCount; k++)
         {
             game.shells[k] = Scene.Obj("Shell" + k, null, typeof(SpriteRenderer), typeof(CircleCollider2D));
             GameObject letter = Scene.Obj("letter", game.shells[k]);
@@ -31,10 +31,13 @@ public class ShellMainScriptTests
                 Scene.Obj("open" + j, game.scoici[k], typeof(SpriteRenderer));
             }
         }
-        game.frames = Enumerable.Range(0, 3).Select(i => Scene.Obj("frame" + i)).ToArray();
+        words = words.Length > 0 ? words : new[] { "SEA", "FIN" };
+        game.frames = Enumerable.Range(0, words.Max(w => w.Length)).Select(i => Scene.Obj("frame" + i)).ToArray();
         GameObject objects = Scene.Obj("Objects");
-        Scene.Obj("SEA", objects);
-        Scene.Obj("FIN", objects);
+        foreach (string word in words)
+        {
+            Scene.Obj(word, objects);
+        }
         game.Objects = objects.AddComponent<ObjectSequence>();
         game.ObjectsFramseTransform = Scene.Obj("ObjectsFrame").transform;
         game.bomb = Host.BlankSprite("bomb");
@@ -78,6 +81,27 @@ public class ShellMainScriptTests
         Assert.Equal(1, game.grade);
         Assert.All(game.frames, f => Assert.Equal(-2f, f.transform.position.y));
         Assert.Equal(3, game.lifeHUD._currentLifes);
+        Scene.NoErrors();
+    }
+
+    [Fact]
+    public void The_bomb_takes_the_one_shell_left_and_a_shorter_word_hides_the_spare_frames()
+    {
+        ShellMainScript game = Build(3, 6, "WHALE", "SEA");
+        Host.RunUntil(() => game.canCollide);
+        Assert.Equal(game.bomb, game.shells[5].GetComponent<SpriteRenderer>().sprite);
+        for (int word = 0; word < 2; word++)
+        {
+            Host.RunUntil(() => game.canCollide);
+            string name = game.Objects.CurrentChild.name;
+            Assert.Equal(name.Length, game.frames.Count(f => f.activeSelf));
+            foreach (char c in name)
+            {
+                Touch(game, ShellShowing(game, c.ToString()));
+            }
+        }
+        Assert.True(Host.RunUntil(() => game.gameIsDead));
+        Assert.Equal(1, game.grade);
         Scene.NoErrors();
     }
 
