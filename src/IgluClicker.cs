@@ -133,8 +133,9 @@ public class IgluClicker : MainGameScript
                 target.SetActive(false);
 
                 StartCoroutine(doBrickAnim(currentBrick, target, ind));
-                // Cleared at once so a new click cannot reuse the brick while it is still
-                // animating.
+                // Its clicks are turned off and the selection cleared at once, so the brick cannot
+                // be picked and placed again while it is still animating.
+                currentBrick.GetComponent<MouseEventSystem>().enabled = false;
                 currentBrick = null;
 
                 placed++;

@@ -237,8 +237,12 @@ public class PinguinController : MainGameScript
         Vector3 headDownPosition = new Vector3(head.transform.position.x + 0.15f, head.transform.position.y + 0.2f);
         head.transform.position = headDownPosition;
         body.setCurrentChildIndex(0);
-        canClick = true;
-        downClick = true;
+        // Input stays locked while the whale scene holds the body kinematic.
+        if (GetComponent<Rigidbody2D>().bodyType == RigidbodyType2D.Dynamic)
+        {
+            canClick = true;
+            downClick = true;
+        }
     }
 
     void RessetGame()
