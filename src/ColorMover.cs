@@ -124,11 +124,11 @@ public class ColorMover : MainGameScript{
                 // swapping.
                 if (sourceCell != target && target.ColorIndex!=sourceCell.ColorIndex)
                 {
-                    int color = sourceCell.ColorIndex;
-                    int color2 = target.ColorIndex;
+                    int sourceColor = sourceCell.ColorIndex;
+                    int targetColor = target.ColorIndex;
 
-                    sourceCell.ColorIndex = color2;
-                    target.ColorIndex = color;
+                    sourceCell.ColorIndex = targetColor;
+                    target.ColorIndex = sourceColor;
 
                     // New tiles go in before the check, so they can complete a run too.
                     GenerateNew();
