@@ -308,7 +308,7 @@ public class ColorMover : MainGameScript{
         return count;
     }
 
-    private bool isTrnasitioning(List<ColorMoverCell> toCheck)
+    private bool isTransitioning(List<ColorMoverCell> toCheck)
     {
         foreach (ColorMoverCell item in toCheck)
         {
@@ -327,7 +327,7 @@ public class ColorMover : MainGameScript{
         yield return new WaitForEndOfFrame();
         yield return new WaitForEndOfFrame();
 
-        while (isTrnasitioning(toClear))
+        while (isTransitioning(toClear))
         {
             yield return new WaitForEndOfFrame();
         }
