@@ -167,10 +167,10 @@ public class RotateGridPoper : MonoBehaviour
                     if(child.childCount>0)
                     {
 
-                        GameObject x = child.GetChild(0).gameObject;
-                        x.transform.parent = null;
+                        GameObject carried = child.GetChild(0).gameObject;
+                        carried.transform.parent = null;
 
-                        x.SetActive(true);
+                        carried.SetActive(true);
                     }
 
                     Destroy(smileyTemp);
