@@ -291,11 +291,11 @@ public class ParatroopersCalc : MainGameScript
 
         // Rebuilds the result from the displayed digit indices, so the display and the answer
         // cannot drift apart.
-        int number00 = (int)leftNumbers[currentGoodHouseIndex][0].CurrentChildIndex * 10;
-        int number01 = (int)leftNumbers[currentGoodHouseIndex][1].CurrentChildIndex; 
+        int number00 = leftNumbers[currentGoodHouseIndex][0].CurrentChildIndex * 10;
+        int number01 = leftNumbers[currentGoodHouseIndex][1].CurrentChildIndex; 
 
         int number0 = number00 + number01;
-        int number1 = (int)rightNumbers[currentGoodHouseIndex].CurrentChildIndex;
+        int number1 = rightNumbers[currentGoodHouseIndex].CurrentChildIndex;
 
         int result = number0;
 
