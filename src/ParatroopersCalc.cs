@@ -226,7 +226,6 @@ public class ParatroopersCalc : MainGameScript
             int number1 = 0;
             int number0Mod = 0;
             int tempSign = 0;
-            int operatorIndex = 0;
             int max = 5;
 
             do
