@@ -36,7 +36,7 @@ public class SchemeScript : MainGameScript {
 
     [ReadOnly]
     public int Asked;
-    float fireLifeTimeIndex = 1.8f;
+    float fireLifetime = 1.8f;
     float fireStartSize = 1f;
 
     private List<int> usedSchemes = new List<int>();
@@ -92,11 +92,11 @@ public class SchemeScript : MainGameScript {
 
                 // Each correct answer adds 0.2 to lifetime and 1.5 to size; after two answers
                 // these are 2.2 and 4.
-                fireLifeTimeIndex = fireLifeTimeIndex + 0.2f;
+                fireLifetime = fireLifetime + 0.2f;
                 fireStartSize = fireStartSize + 1.5f;
 
                 ParticleSystem.MainModule fireNewStats = fire.main;
-                fireNewStats.startLifetime = fireLifeTimeIndex;
+                fireNewStats.startLifetime = fireLifetime;
                 fireNewStats.startSize = fireStartSize;
 
                 graphicSchemes[targetIndex].transform.DOScale(0.5f, 1).SetDelay(0.5f);
