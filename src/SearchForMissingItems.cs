@@ -78,9 +78,9 @@ public class SearchForMissingItems : MainGameScript
         for (int i = 0; i < 2; i++)
         {
             // The int overload of Random.Range excludes its upper bound, so any child can be picked.
-            int ohh = UnityEngine.Random.Range(0, RightImageSequence.CurrentChild.transform.GetChild(0).transform.childCount);
-            RightImageSequence.CurrentChild.transform.GetChild(0).transform.GetChild(ohh).gameObject.GetComponent<SpriteRenderer>().DOFade(1, 0);
-            RightImageSequence.CurrentChild.transform.GetChild(0).transform.GetChild(ohh).gameObject.GetComponent<PolygonCollider2D>().enabled = false;
+            int itemIndex = UnityEngine.Random.Range(0, RightImageSequence.CurrentChild.transform.GetChild(0).transform.childCount);
+            RightImageSequence.CurrentChild.transform.GetChild(0).transform.GetChild(itemIndex).gameObject.GetComponent<SpriteRenderer>().DOFade(1, 0);
+            RightImageSequence.CurrentChild.transform.GetChild(0).transform.GetChild(itemIndex).gameObject.GetComponent<PolygonCollider2D>().enabled = false;
         }
 
         // GetComponentsInChildren includes the container itself at index zero, which is why the
