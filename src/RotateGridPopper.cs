@@ -247,14 +247,14 @@ public class RotateGridPoper : MonoBehaviour
         // x is the row and y the column, checked against rows and cols for bounds.
         if ((ctl.x - 1 >= 0) && (grid[ctl.x - 1][ctl.y].transform.childCount > 0))
         {
-            GameObject ctlTemp = grid[ctl.x - 1][ctl.y].transform.GetChild(0).gameObject;
+            GameObject neighbour = grid[ctl.x - 1][ctl.y].transform.GetChild(0).gameObject;
 
-            if (!smileyFacesToRemove.Contains(ctlTemp))
+            if (!smileyFacesToRemove.Contains(neighbour))
             {
-                ObjectSequence osTemp = ctlTemp.GetComponent<ObjectSequence>();
+                ObjectSequence osTemp = neighbour.GetComponent<ObjectSequence>();
                 if (osTemp.CurrentChildIndex == smiley.CurrentChildIndex)
                 {
-                    CheckNeighbours(ctlTemp);
+                    CheckNeighbours(neighbour);
                 }
             }
 
@@ -262,41 +262,41 @@ public class RotateGridPoper : MonoBehaviour
         }
         if ((ctl.y + 1 < grid.cols) && (grid[ctl.x][ctl.y + 1].transform.childCount > 0))
         {
-            GameObject ctlTemp = grid[ctl.x][ctl.y + 1].transform.GetChild(0).gameObject;
+            GameObject neighbour = grid[ctl.x][ctl.y + 1].transform.GetChild(0).gameObject;
 
 
-            if (!smileyFacesToRemove.Contains(ctlTemp))
+            if (!smileyFacesToRemove.Contains(neighbour))
             {
-                ObjectSequence osTemp = ctlTemp.GetComponent<ObjectSequence>();
+                ObjectSequence osTemp = neighbour.GetComponent<ObjectSequence>();
                 if (osTemp.CurrentChildIndex == smiley.CurrentChildIndex)
                 {
-                    CheckNeighbours(ctlTemp);
+                    CheckNeighbours(neighbour);
                 }
             }
         }
         if ((ctl.x + 1 < grid.rows) && (grid[ctl.x + 1][ctl.y].transform.childCount > 0))
         {
-            GameObject ctlTemp = grid[ctl.x + 1][ctl.y].transform.GetChild(0).gameObject;
+            GameObject neighbour = grid[ctl.x + 1][ctl.y].transform.GetChild(0).gameObject;
 
-            if (!smileyFacesToRemove.Contains(ctlTemp))
+            if (!smileyFacesToRemove.Contains(neighbour))
             {
-                ObjectSequence osTemp = ctlTemp.GetComponent<ObjectSequence>();
+                ObjectSequence osTemp = neighbour.GetComponent<ObjectSequence>();
                 if (osTemp.CurrentChildIndex == smiley.CurrentChildIndex)
                 {
-                    CheckNeighbours(ctlTemp);
+                    CheckNeighbours(neighbour);
                 }
             }
         }
         if ((ctl.y - 1 >= 0) && (grid[ctl.x][ctl.y - 1].transform.childCount > 0))
         {
-            GameObject ctlTemp = grid[ctl.x][ctl.y - 1].transform.GetChild(0).gameObject;
+            GameObject neighbour = grid[ctl.x][ctl.y - 1].transform.GetChild(0).gameObject;
 
-            if (!smileyFacesToRemove.Contains(ctlTemp))
+            if (!smileyFacesToRemove.Contains(neighbour))
             {
-                ObjectSequence osTemp = ctlTemp.GetComponent<ObjectSequence>();
+                ObjectSequence osTemp = neighbour.GetComponent<ObjectSequence>();
                 if (osTemp.CurrentChildIndex == smiley.CurrentChildIndex)
                 {
-                    CheckNeighbours(ctlTemp);
+                    CheckNeighbours(neighbour);
                 }
             }
         }
