@@ -180,7 +180,7 @@ public class CabRide : MainGameScript
             s.setCurrentChildIndex(animalRandom.getRandom(false));
         }
         //select a random good index
-        goodIndex = (int)animals[goodIndexRandom.getRandom(false)].CurrentChildIndex;
+        goodIndex = animals[goodIndexRandom.getRandom(false)].CurrentChildIndex;
 
         //setup mouse events on the animals
         foreach (ObjectSequence o in animals)
