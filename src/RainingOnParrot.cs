@@ -65,8 +65,8 @@ public class RainingOnParrot : MonoBehaviour
         {
             int randomCount = rng.Next(shuffleCount);
             shuffleCount--;
-            int tempIconIndex = (int)iconsToClick[shuffleCount].CurrentChildIndex;
-            iconsToClick[shuffleCount].setCurrentChildIndex((int)iconsToClick[randomCount].CurrentChildIndex);
+            int tempIconIndex = iconsToClick[shuffleCount].CurrentChildIndex;
+            iconsToClick[shuffleCount].setCurrentChildIndex(iconsToClick[randomCount].CurrentChildIndex);
             iconsToClick[randomCount].setCurrentChildIndex(tempIconIndex);
         }
     }
@@ -85,7 +85,7 @@ public class RainingOnParrot : MonoBehaviour
         if (!iconControllers[clickedIconIndex].canBeClicked)
             return;
 
-        int itemsIndex = (int)target.CurrentChildIndex;
+        int itemsIndex = target.CurrentChildIndex;
         // Selecting another icon throws away an item that has not been placed yet and re-enables
         // the previous icon.
         if (currentItem != null)
