@@ -63,11 +63,11 @@ public class RainingOnParrot : MonoBehaviour
         int shuffleCount = iconsToClick.Length;
         while (shuffleCount > 1)
         {
-            int randomCount = rng.Next(shuffleCount);
+            int randomIndex = rng.Next(shuffleCount);
             shuffleCount--;
             int tempIconIndex = iconsToClick[shuffleCount].CurrentChildIndex;
-            iconsToClick[shuffleCount].setCurrentChildIndex(iconsToClick[randomCount].CurrentChildIndex);
-            iconsToClick[randomCount].setCurrentChildIndex(tempIconIndex);
+            iconsToClick[shuffleCount].setCurrentChildIndex(iconsToClick[randomIndex].CurrentChildIndex);
+            iconsToClick[randomIndex].setCurrentChildIndex(tempIconIndex);
         }
     }
 
