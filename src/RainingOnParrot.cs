@@ -182,8 +182,7 @@ public class RainingOnParrot : MonoBehaviour
 
             if (isSnowBullet)
             {
-                ObjectSequence bulletSequenceController = bullet.GetComponent<ObjectSequence>();
-                bulletSequenceController.setCurrentChildIndex(1);
+                bullet.GetComponent<ObjectSequence>().setCurrentChildIndex(1);
             }
 
             dropTime -= bulletDropInterval;
