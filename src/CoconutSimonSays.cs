@@ -83,10 +83,10 @@ public class CoconutSimonSays : SelbeRio.Interface.MainGameScript
         putQ();
 
         // Replay only works once the knock animation has finished and clicks are allowed.
-        replayButton.AddComponent<MouseEventSystem>().MouseEvent += CoconutSimonSays_MouseEvent;
+        replayButton.AddComponent<MouseEventSystem>().MouseEvent += ReplayButtonClicked;
     }
 
-    private void CoconutSimonSays_MouseEvent(GameObject target, MouseEventType type)
+    private void ReplayButtonClicked(GameObject target, MouseEventType type)
     {
         if (type == MouseEventType.CLICK)
             if (canAskNext && canClick)
