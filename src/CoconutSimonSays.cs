@@ -262,9 +262,7 @@ public class CoconutSimonSays : SelbeRio.Interface.MainGameScript
         float rightDuration = tCalc.calcTime(rightBigBird.transform.position, rightBigBirdInitialPosition);
         rightBigBird.transform.DOMove(rightBigBirdInitialPosition, rightDuration);
 
-        float moveToIntialDuration = (leftDuration > rightDuration ? leftDuration : rightDuration);
-
-        yield return new WaitForSeconds(moveToIntialDuration);
+        yield return new WaitForSeconds(leftDuration > rightDuration ? leftDuration : rightDuration);
 
         canAskNext = true;
         this.replayButton.SetActive(true);
