@@ -141,7 +141,7 @@ public class WilliamSheep : MainGameScript
         arrow = sheepBodyParent.arrow;
         // A new sheep and arrow are instantiated for each question, so each new arrow gets its own
         // collision handler.
-        arrow.gameObject.AddComponent<ColliderEventSystem>().ColliderEntered += WilliamSheep_ColliderEntered;
+        arrow.gameObject.AddComponent<ColliderEventSystem>().ColliderEntered += ArrowColliderEntered;
 
         arrowTarget = sheepBodyParent.arrowTarget;
 
@@ -215,7 +215,7 @@ public class WilliamSheep : MainGameScript
     }
 
 
-    private void WilliamSheep_ColliderEntered(ColliderEventSystem eventTarget, Collider2D other)
+    private void ArrowColliderEntered(ColliderEventSystem eventTarget, Collider2D other)
     {
         // Only the first collision of an arrow counts, so hitting several boxes gives one result.
         if (alreadyChecked)
