@@ -190,12 +190,12 @@ public class WilliamSheep : MainGameScript
         for (int i = 0; i < activeFruits.Count; i++)
         {
             
-            ObjectSequence box = boxHolder.fruits[i];
+            ObjectSequence fruit = boxHolder.fruits[i];
             GameObject boxCollide = boxHolder.boxes[i];
 
             // The fruit sprite index matches the position in allFruits, so the sprite order must
             // follow that array.
-            box.setCurrentChildIndex(Array.IndexOf(allFruits, activeFruits[i]));
+            fruit.setCurrentChildIndex(Array.IndexOf(allFruits, activeFruits[i]));
 
             if (Array.IndexOf(q.correctAnswers, activeFruits[i]) != -1)
             {
