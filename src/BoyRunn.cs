@@ -34,7 +34,7 @@ public class BoyRunn : MainGameScript{
     private int buttonIndex;
 
     private bool canClick = true;
-    private Quaternion reviveIdlePosition;
+    private Quaternion reviveRotation;
 
     //Sounds
     SoundManager sManager;
@@ -70,8 +70,8 @@ public class BoyRunn : MainGameScript{
         {
             canClick = true;
             pointIndex++;
-            RessetCharacter();
-            reviveIdlePosition = Quaternion.Euler(this.transform.eulerAngles.x, this.transform.eulerAngles.y, this.transform.eulerAngles.z);
+            ResetButtons();
+            reviveRotation = Quaternion.Euler(this.transform.eulerAngles.x, this.transform.eulerAngles.y, this.transform.eulerAngles.z);
 
         }
 
@@ -136,18 +136,18 @@ public class BoyRunn : MainGameScript{
     private IEnumerator RevivePoints()
     {
         yield return new WaitForSeconds(1.5f);
-        RessetCharacter();
+        ResetButtons();
         this.GetComponent<SpriteRenderer>().DOFade(1.0f, 0.5f);
         canClick = true;
         speed = 4f;
         Physics2D.gravity = new Vector2(0, gravityUpIndex);
         // Needs pointIndex >= 0; a route hit before any checkpoint would index with -1.
         this.transform.position = checkPoints[pointIndex].transform.position;
-        this.transform.rotation = reviveIdlePosition;
+        this.transform.rotation = reviveRotation;
         GetComponent<Animator>().enabled = true;
     }
 
-    private void RessetCharacter()
+    private void ResetButtons()
     {
         // Even checkpoint indices 0, 2 and 4 show unflipped arrows, and the others show flipped
         // ones.
