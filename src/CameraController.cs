@@ -9,12 +9,12 @@ public class CameraController : MonoBehaviour {
     public float minX, maxX;
     public float minY, maxY;
 
-    private Transform thisTransfrom;
+    private Transform thisTransform;
     private Vector3 newPosition;
 
 	// Use this for initialization
 	void Start () {
-        thisTransfrom = transform;
+        thisTransform = transform;
 	}
 	
 	// Update is called once per frame
@@ -38,6 +38,6 @@ public class CameraController : MonoBehaviour {
         {
             newPosition.y = maxY;
         }
-        thisTransfrom.position = newPosition;
+        thisTransform.position = newPosition;
 	}
 }
