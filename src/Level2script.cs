@@ -166,7 +166,7 @@ public class Level2Script : MainGameScript
 						// give 27.
 						if(keys [currentKeyIndex].transform.GetChild (0).gameObject.activeSelf && keys [currentKeyIndex].transform.GetChild (1).gameObject.activeSelf)
 						{
-							int currentTarget = (int) firstNumber.CurrentChildIndex*10 + (int)secondNumber.CurrentChildIndex;
+							int currentTarget = firstNumber.CurrentChildIndex*10 + secondNumber.CurrentChildIndex;
 
 
 							// A correct click must equal the smallest number not yet placed;
@@ -210,7 +210,7 @@ public class Level2Script : MainGameScript
 						{
 							// Single-digit keys hide the second child in GetNumber, so only the
 							// first digit counts.
-							int currentTarget = (int) firstNumber.CurrentChildIndex;
+							int currentTarget = firstNumber.CurrentChildIndex;
 							if(currentTarget == orderedNumbers[listNumbersIndex])
 							{
 								keyClick = false;
