@@ -34,11 +34,11 @@ public class Level2Script : MainGameScript
 	public GameObject firsEndPanel;
 
 	Randomizer numberRandom;
-	int numberIndex;
+	int randomNumber;
 	ObjectSequence[] keysChildSequence;
 
-	int targetIndex;
-	List<int> keysNumbers = new List<int> ();
+	int respawnIndex;
+	List<int> collectedKeys = new List<int> ();
 	List<int> orderedNumbers = new List<int> ();
 
 	bool keyClick=true;
@@ -70,8 +70,8 @@ public class Level2Script : MainGameScript
 		for(int i=0; i<keys.Length; i++)
 		{
 			// key random number
-			numberIndex = numberRandom.getRandom (false);
-			orderedNumbers.Add (numberIndex);
+			randomNumber = numberRandom.getRandom (false);
+			orderedNumbers.Add (randomNumber);
 				// get key number sequence
 				keysChildSequence = keys [i].GetComponentsInChildren<ObjectSequence>();
 
@@ -94,10 +94,10 @@ public class Level2Script : MainGameScript
 			int keyTarget = Array.IndexOf(keys, eventTarget.gameObject);
 			Instantiate(goodEffect, keys[keyTarget].transform.position, Quaternion.identity);
 
-			keysNumbers.Add (keyTarget);
+			collectedKeys.Add (keyTarget);
 
 			// Disabled at once so a second trigger during the tween cannot add the same key twice
-			// to keysNumbers.
+			// to collectedKeys.
 			keys [keyTarget].GetComponent<BoxCollider2D> ().enabled = false;
 
 			keys [keyTarget].transform.DOScale (1f, 0.2f).SetEase(Ease.Linear).OnComplete(() =>
@@ -118,7 +118,7 @@ public class Level2Script : MainGameScript
 
 			////////////////////////////////////////////////////////////////
 			// check if all keys are collected
-			if (keysNumbers.Count >= cadruKeys.Length) 
+			if (collectedKeys.Count >= cadruKeys.Length) 
 			{
 				player.SetActive (false);
 				AllSceneObjects.SetActive (false);
@@ -261,31 +261,31 @@ public class Level2Script : MainGameScript
 	public int GetNumber()
 	{
 		// transform random number in string
-		string keyNumber = numberIndex.ToString ();
+		string keyNumber = randomNumber.ToString ();
 
 		// Two-digit numbers split into digits: 23 sets child sequence 0 to 2 and child 1 to 3.
-		if (numberIndex >= 10) 
+		if (randomNumber >= 10) 
 		{
 			// transform string to char 
-			char[] SplitNumber = keyNumber.ToCharArray ();
+			char[] digits = keyNumber.ToCharArray ();
 
 			// put number in key
 			for(int i=0; i<keyNumber.Length; i++)
 			{
-				int convert = int.Parse(SplitNumber [i].ToString());
-				keysChildSequence [i].setCurrentChildIndex (convert);
+				int digit = int.Parse(digits [i].ToString());
+				keysChildSequence [i].setCurrentChildIndex (digit);
 			}
 			}
 		else
 		{
-			keysChildSequence [0].setCurrentChildIndex (numberIndex);
+			keysChildSequence [0].setCurrentChildIndex (randomNumber);
 			// Recentres the lone digit, since the second digit is hidden.
 			keysChildSequence [0].transform.localPosition = new Vector3 (-0.013f, 0.529f, 0);
 			keysChildSequence [1].gameObject.SetActive (false);
 		}
 
 
-		return numberIndex;
+		return randomNumber;
 
 		}
 		
@@ -296,7 +296,7 @@ public class Level2Script : MainGameScript
 		{
 			// Remembers the last checkpoint touched; respawn uses it, starting from index 0 if
 			// none was touched.
-			targetIndex = Array.IndexOf(reSpawnPositions, eventTarget.gameObject);
+			respawnIndex = Array.IndexOf(reSpawnPositions, eventTarget.gameObject);
 		}
 	}
 
@@ -357,7 +357,7 @@ public class Level2Script : MainGameScript
 		player.transform.GetChild(0).gameObject.transform.GetChild(2).gameObject.SetActive(false);
 		// Position is set last, after velocity is zeroed, so the player starts still at the
 		// checkpoint.
-		player.transform.position = reSpawnPositions[targetIndex].transform.position;
+		player.transform.position = reSpawnPositions[respawnIndex].transform.position;
 		}
 
 
