@@ -15,7 +15,7 @@ public class SetSeasonObjects : MonoBehaviour {
     public ObjectSequence Seasons;
     public ObjectSequence SeasonsBg;
     public ObjectSequence[] seasonObjects;
-    Randomizer setBadRandomObject;
+    Randomizer badObjectRandom;
     public GameObject BlackBG;
     public GameObject hedgehog;
     /// <summary>
@@ -30,7 +30,7 @@ public class SetSeasonObjects : MonoBehaviour {
     bool tweenPlay = true;
     void Start()
     {
-        setBadRandomObject = new Randomizer(0, seasonObjects.Length - 1, true);
+        badObjectRandom = new Randomizer(0, seasonObjects.Length - 1, true);
         // Child indices 0 to 3 are drawn, so each item set is expected to have at least four
         // children.
         ChildObjectRandom = new Randomizer(0, 3, true);
@@ -63,17 +63,17 @@ public class SetSeasonObjects : MonoBehaviour {
 
     public void DoStart()
     {
-        badIndex = setBadRandomObject.getRandom(false);
-        int ind = 0;
+        badIndex = badObjectRandom.getRandom(false);
+        int badSeason = 0;
         // Rerolls until the index differs from the current season, so the bad item always comes
         // from another season. This needs a range wider than one value.
         do
         {
-            ind = ChildObjectRandom.getRandom(false);
+            badSeason = ChildObjectRandom.getRandom(false);
         }
-        while (ind == Map.mapIndex);
-        Debug.Log(ind);
-        seasonObjects[badIndex].setCurrentChildIndex(ind);
+        while (badSeason == Map.mapIndex);
+        Debug.Log(badSeason);
+        seasonObjects[badIndex].setCurrentChildIndex(badSeason);
         // Inside the chosen set, one random child becomes the active item, and its collider is
         // enabled.
         seasonObjects[badIndex].CurrentChild.GetComponent<ObjectSequence>().setCurrentChildIndex(ChildObjectRandom.getRandom(false));
