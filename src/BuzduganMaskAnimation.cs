@@ -13,17 +13,17 @@ public class BuzduganMaskAnimation : MonoBehaviour {
     public GameObject[] buzdugane;
 
     private Vector3[] buzduganeInitialPosition;
-    private float initialSpeed;
-    private float initialOutSpeed;
+    private float initialDropDelay;
+    private float initialRaiseDelay;
 
-    private float speed = 2;
-    private float OutSpeed = 0.7f;
+    private float dropDelay = 2;
+    private float raiseDelay = 0.7f;
     
     // Use this for initialization
     void Start () {
 
-        initialSpeed = speed;
-        initialOutSpeed = OutSpeed;
+        initialDropDelay = dropDelay;
+        initialRaiseDelay = raiseDelay;
 
         buzduganeInitialPosition = new Vector3[buzdugane.Length];
         for( int i = 0; i < buzdugane.Length; i++ )
@@ -47,10 +47,10 @@ public class BuzduganMaskAnimation : MonoBehaviour {
         for (int i = 0; i < buzdugane.Length; i++ ) {
             Vector3 buzduganPosition = new Vector3(buzdugane[i].transform.position.x, buzdugane[i].transform.position.y - 2);
             buzdugane[i].transform.DOMove(buzduganPosition, 1f, false).SetEase(Ease.Linear);
-            yield return new WaitForSeconds(speed);
+            yield return new WaitForSeconds(dropDelay);
             // Each drop starts 0.1 s sooner than the last: 2, 1.9, 1.8 and so on; past 20 objects
             // the wait turns zero or negative.
-            speed-=0.1f;
+            dropDelay-=0.1f;
         }
 
         StartCoroutine(HideBuzdugane());
@@ -63,16 +63,16 @@ public class BuzduganMaskAnimation : MonoBehaviour {
         for (int i = buzdugane.Length - 1; i >= 0 ; i--)
         {
             buzdugane[i].transform.DOMove(buzduganeInitialPosition[i], 0.5f, false).SetEase(Ease.Linear);
-            yield return new WaitForSeconds(OutSpeed);
-            OutSpeed -= 0.1f;
+            yield return new WaitForSeconds(raiseDelay);
+            raiseDelay -= 0.1f;
         }
 
         // The next cycle is started before the timings are restored, which still works because its
         // first step waits 3 s.
         DoStart();
 
-        OutSpeed = this.initialOutSpeed;
-        speed = this.initialSpeed;
+        raiseDelay = this.initialRaiseDelay;
+        dropDelay = this.initialDropDelay;
     }
 
 }
