@@ -104,16 +104,16 @@ public class QuestionParser : MonoBehaviour
 
             //load imgs in advance
             //get question img
-            string csId = "q" + currentQ.nrPozaInstrebare;
+            string pictureId = "q" + currentQ.nrPozaInstrebare;
 
             //add missing sprite
-            if (!spriteAtlas.ContainsKey(csId))
-                spriteAtlas.Add(csId, Resources.Load<Sprite>("UselessTest/" + csId));
+            if (!spriteAtlas.ContainsKey(pictureId))
+                spriteAtlas.Add(pictureId, Resources.Load<Sprite>("UselessTest/" + pictureId));
             //get sound
-            string csId2 = "q" + currentQ.nrIntrebare;
-            if(!soundAtlas.ContainsKey(csId2))
-                soundAtlas.Add(csId2,
-                    SoundManager.getInstance().addSound(Resources.Load<AudioClip>("UselessTest/sounds/" + csId2), "VOICE"));
+            string soundId = "q" + currentQ.nrIntrebare;
+            if(!soundAtlas.ContainsKey(soundId))
+                soundAtlas.Add(soundId,
+                    SoundManager.getInstance().addSound(Resources.Load<AudioClip>("UselessTest/sounds/" + soundId), "VOICE"));
             
             // Only the first three variente are preloaded, matching the three boxes putQ fills.
             for (int varInd = 0; varInd < 3; varInd++)
@@ -266,18 +266,18 @@ public class QuestionParser : MonoBehaviour
         string nativeDir = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments, Environment.SpecialFolderOption.Create) + "/"
                                                                                        + ProductConfig.getInstance().SAVEFILE_FOLDER_NAME + "/";
         Directory.CreateDirectory(nativeDir);
-        bool good = false;
+        bool saved = false;
         int counter = 1;
         // Picks the first free number. With diploma1.png and diploma2.png present, it writes
         // diploma3.png.
-        while (!good)
+        while (!saved)
         {
 
             if (File.Exists(nativeDir + "diploma" + counter + ".png"))
                 counter++;
             else
             {
-                good = true;
+                saved = true;
                 DumpRenderTexture(resultTexture,nativeDir + "diploma" + counter + ".png");
             }
             
