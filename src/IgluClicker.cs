@@ -55,16 +55,16 @@ public class IgluClicker : MainGameScript
 
             // Each letter slot gets its own image randomizer over that letter's images, so the
             // sample image and the three bricks for the slot are drawn from the same pool.
-            imageRandoms[i] = new Randomizer(sampleImages[i].allImages[(int)os.CurrentChildIndex], false);
+            imageRandoms[i] = new Randomizer(sampleImages[i].allImages[os.CurrentChildIndex], false);
 
-            IcePair p = new IcePair((int)os.CurrentChildIndex, imageRandoms[i].getRandom(false));
+            IcePair p = new IcePair(os.CurrentChildIndex, imageRandoms[i].getRandom(false));
             sampleImages[i].activateImage(p);
 
             // Three bricks per letter; igluBricks, clickTargets and igluBiultBricks must each hold
             // at least three entries per letter or the indexing below runs out of range.
             for (int j = 0; j < 3; j++)
             {
-                randomPairs.Add(new IcePair((int)os.CurrentChildIndex, imageRandoms[i].getRandom(false)));
+                randomPairs.Add(new IcePair(os.CurrentChildIndex, imageRandoms[i].getRandom(false)));
             }
         }
 
