@@ -177,7 +177,7 @@ public class PinguFishing : MainGameScript {
 				secondIndex = i;
 			}
 
-			GameObject fish = Instantiate(fishPrefab, spawnPoints[firstIndex].position, Quaternion.identity) as GameObject;
+			GameObject fish = Instantiate(fishPrefab, spawnPoints[firstIndex].position, Quaternion.identity);
 
 			FishController fishController = fish.GetComponent<FishController>();
 
@@ -262,7 +262,7 @@ public class PinguFishing : MainGameScript {
 	void EndGame()
 	{
 		sManager.Play(goodFXClip);
-		var y = Instantiate(goodEffectPrefab, basket.position, Quaternion.identity) as ParticleSystemCleaner;
+		var y = Instantiate(goodEffectPrefab, basket.position, Quaternion.identity);
 		// die(1) waits until the particle effect reports that it has finished.
 		y.ParticleSystemDone += GoodEffectDone;
 	}
