@@ -262,9 +262,9 @@ public class PinguFishing : MainGameScript {
 	void EndGame()
 	{
 		sManager.Play(goodFXClip);
-		var y = Instantiate(goodEffectPrefab, basket.position, Quaternion.identity);
+		var effect = Instantiate(goodEffectPrefab, basket.position, Quaternion.identity);
 		// die(1) waits until the particle effect reports that it has finished.
-		y.ParticleSystemDone += GoodEffectDone;
+		effect.ParticleSystemDone += GoodEffectDone;
 	}
 	void GoodEffectDone(ParticleSystemEvent target)
     {
