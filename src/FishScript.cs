@@ -4,7 +4,7 @@ using SelbeRio.Visual;
 
 public class FishScript : MonoBehaviour {
     public GameObject fish;
-    Randomizer setARandmoFish;
+    Randomizer fishRandomizer;
     int fishIndex;
 
     ObjectSequence[] fishChildSequence;
@@ -13,7 +13,7 @@ public class FishScript : MonoBehaviour {
 	void Start () {
         fishChildSequence = fish.GetComponentsInChildren<ObjectSequence>();
         // Picks one of seven fish variants (0 to 6) for each fish sequence.
-        setARandmoFish = new Randomizer(0, 6, true);
+        fishRandomizer = new Randomizer(0, 6, true);
         
 
         DoStart();
@@ -23,7 +23,7 @@ public class FishScript : MonoBehaviour {
     {
         for (int i = 0; i < fishChildSequence.Length; i++)
         {
-            fishIndex = setARandmoFish.getRandom();
+            fishIndex = fishRandomizer.getRandom();
             fishChildSequence[i].setCurrentChildIndex(fishIndex);
 
         }
