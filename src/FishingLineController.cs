@@ -25,10 +25,10 @@ public class FishingLineController : MonoBehaviour {
 
 		// The z is zeroed first so the direction stays in the 2D plane; the +90 turns an Atan2
 		// angle (0 means pointing right) so that the line's downward end faces the cursor.
-		Vector3 objectPos = (mousePos - thisTransform.position);
-    	objectPos.Normalize();
+		Vector3 direction = (mousePos - thisTransform.position);
+    	direction.Normalize();
 
-     	float rotationZ = Mathf.Atan2(objectPos.y, objectPos.x) * Mathf.Rad2Deg + 90;
+     	float rotationZ = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg + 90;
 
     	thisTransform.rotation = Quaternion.Euler(new Vector3(0f, 0f, rotationZ));
 	}
