@@ -234,8 +234,8 @@ public class PinguinController : MainGameScript
     IEnumerator HeadReturn()
     {
         yield return new WaitForSeconds(1f);
-        Vector3 headDownPosition = new Vector3(head.transform.position.x + 0.15f, head.transform.position.y + 0.2f);
-        head.transform.position = headDownPosition;
+        Vector3 headUpPosition = new Vector3(head.transform.position.x + 0.15f, head.transform.position.y + 0.2f);
+        head.transform.position = headUpPosition;
         body.setCurrentChildIndex(0);
         // Input stays locked while the whale scene holds the body kinematic.
         if (GetComponent<Rigidbody2D>().bodyType == RigidbodyType2D.Dynamic)
