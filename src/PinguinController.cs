@@ -189,11 +189,9 @@ public class PinguinController : MainGameScript
 
     void CommingWhale()
     {
-        float worldEdge = -5f;
-
         // The whale rises to y = -5, hides the penguin's first two children, closes its jaw parts,
         // then sinks to -8 before the reset.
-        whaleColl.transform.DOMoveY(worldEdge, 0.3f).SetEase(Ease.Linear).OnComplete
+        whaleColl.transform.DOMoveY(-5f, 0.3f).SetEase(Ease.Linear).OnComplete
             (() =>
             {
                 Instantiate(SplashEffect, transform.position, Quaternion.identity);
