@@ -27,7 +27,7 @@ public class PinguControll : MainGameScript {
     [Range(1, 30)]
     public float RangeVelocity;
     public float MoveSpeed;
-    float barScaleIndex;
+    float barScale;
     float scaleValue;
 
     SoundManager sManager;
@@ -80,11 +80,11 @@ public class PinguControll : MainGameScript {
 
         if (other.name.Contains("pesti"))
         {
-            barScaleIndex = barScaleIndex + scaleValue;
+            barScale = barScale + scaleValue;
             // Win is checked after the bar tween ends, so the full bar shows before the game
             // closes.
-            progressBar.transform.DOScaleY(barScaleIndex, 0.5f).SetEase(Ease.Linear).OnComplete(()=> {
-                if (barScaleIndex >= 1)
+            progressBar.transform.DOScaleY(barScale, 0.5f).SetEase(Ease.Linear).OnComplete(()=> {
+                if (barScale >= 1)
                 {
                     Debug.Log("END GAME GOOD");
                     canClick = false;
