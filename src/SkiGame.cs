@@ -71,19 +71,19 @@ public class SkiGame : MainGameScript {
 
 		List<SkiFlag> toRemove = new List<SkiFlag>();
 
-		foreach(var c in flags){
+		foreach(var flag in flags){
 			// Flags at or above the skier have been passed, so their colliders are disabled and
 			// they are no longer checked.
-			if(c.transform.position.y >= character.transform.position.y){
-				c.getCurrentFlagCollider().enabled = false;
-				toRemove.Add(c);
+			if(flag.transform.position.y >= character.transform.position.y){
+				flag.getCurrentFlagCollider().enabled = false;
+				toRemove.Add(flag);
 			}
 		}
 
 		// Removal happens in a second loop because the list cannot change while it is being
 		// enumerated.
-		foreach(var c in toRemove){
-			flags.Remove(c);
+		foreach(var flag in toRemove){
+			flags.Remove(flag);
 		}
 
 		// Null and count checks mean the bar only updates while a "MAIN_MOVER" tween exists.
