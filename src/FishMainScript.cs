@@ -40,8 +40,8 @@ public class FishMainScript : SelbeRio.Interface.MainGameScript
     [ReadOnly]
     public int  Asked;
     /// <summary>
-    /// Pattern indices picked once for the whole game in mode 1, since setGoodFish and setBadFish
-    /// are cleared after the first pick; -1 means not yet picked.
+    /// Pattern indices picked once per round in mode 1, since setGoodFish and setBadFish are
+    /// cleared after the first pick and set again by DoStart; -1 means not yet picked.
     /// </summary>
     int gIndex = -1;
     int bIndex = -1;
@@ -393,8 +393,8 @@ public class FishMainScript : SelbeRio.Interface.MainGameScript
                    }
                  );
 
-            // Widens the light over the whole scene while the bag moves; it is closed to 30 after
-            // the bag leaves.
+            // Widens the light over the whole scene while the bag moves; after the bag leaves it
+            // opens again from 0 to 30.
             StartCoroutine(increaseSpotAngle(spotA, 30f, 100f, 1.0f));
 
 
