@@ -67,8 +67,7 @@ public class FishMainScript : SelbeRio.Interface.MainGameScript
         badShapeRandom = new Randomizer(0, 2, true);
         collorRandom = new Randomizer(0, 3, true);
         getAnModRandom = new Randomizer(0, 2, true);
-        var childSpot = lightOB.transform.GetChild(0);
-        var spotA = childSpot.GetComponent<Light>();
+        var spotA = lightOB.transform.GetChild(0).GetComponent<Light>();
         // Opens the spotlight cone from 0 to 30 degrees over one second.
         StartCoroutine(increaseSpotAngle(spotA, 0f, 30f, 1.0f));
         DoStart();
@@ -337,8 +336,7 @@ public class FishMainScript : SelbeRio.Interface.MainGameScript
             // finishes.
             canClick = false;
             follow = false;
-            var childSpot = lightOB.transform.GetChild(0);
-            var spotA = childSpot.GetComponent<Light>();
+            var spotA = lightOB.transform.GetChild(0).GetComponent<Light>();
 
 
             // The bag first jumps horizontally under the fish, then rises to 1.5 units above it.
