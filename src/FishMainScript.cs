@@ -342,9 +342,9 @@ public class FishMainScript : SelbeRio.Interface.MainGameScript
             // The bag first jumps horizontally under the fish, then rises to 1.5 units above it.
             Vector3 bagX = new Vector3(target.transform.position.x, Bag.transform.position.y);
             Bag.transform.position = bagX;
-            Vector3 bagI = new Vector3(target.transform.position.x, target.transform.position.y + 1.5f);
+            Vector3 bagAboveFish = new Vector3(target.transform.position.x, target.transform.position.y + 1.5f);
 
-            Bag.transform.DOMove(bagI, 0.5f).SetDelay(0.2f).SetEase(Ease.Linear)
+            Bag.transform.DOMove(bagAboveFish, 0.5f).SetDelay(0.2f).SetEase(Ease.Linear)
                    .OnComplete(delegate ()
                    {
                        StartCoroutine(BagGO());
