@@ -10,11 +10,11 @@ public class FishMove : MonoBehaviour {
 	void Start () {
 
 		// Only triggers from pointA/pointB objects change facing; other triggers are ignored.
-		transform.gameObject.GetOrAddComponent<ColliderEventSystem>().TriggerEntered += ReturnMorse;
+		transform.gameObject.GetOrAddComponent<ColliderEventSystem>().TriggerEntered += ReturnFish;
 
 	}
 		
-	void ReturnMorse(ColliderEventSystem eventTarget, Collider2D other)
+	void ReturnFish(ColliderEventSystem eventTarget, Collider2D other)
 	{
 		if(other.name.Contains("pointB"))
 		{
