@@ -156,7 +156,7 @@ public class ShellMainScript : SelbeRio.Interface.MainGameScript
         }
 
         // Set Bomb Sprite
-        int j1 = 0;
+        int badLetterIndex = 0;
         do
         {
             // The int overload of Random.Range excludes its maximum, so any shell can be the bomb.
@@ -183,11 +183,11 @@ public class ShellMainScript : SelbeRio.Interface.MainGameScript
                 {
                     // Redraws until the index is not one of the word's letters, so a wrong shell
                     // never shows a letter that is in the word.
-                    j1 = badPositionLetters.getRandom(false);
-                } while (usedLetters.Contains(j1));
+                    badLetterIndex = badPositionLetters.getRandom(false);
+                } while (usedLetters.Contains(badLetterIndex));
 
                 ObjectSequence seq = shells[j].GetComponentInChildren<ObjectSequence>();
-                seq.setCurrentChildIndex(j1);
+                seq.setCurrentChildIndex(badLetterIndex);
             }
         }
 
