@@ -48,7 +48,7 @@ public class ShellMainScript : SelbeRio.Interface.MainGameScript
     private int goodShellIndex;
     private int goodIndexOfChildLetter;
     private int MaxActivatedFrames;
-    private string str;
+    private string word;
     private int shellsGoodIndex;
 
     public bool canCollide;
@@ -122,13 +122,13 @@ public class ShellMainScript : SelbeRio.Interface.MainGameScript
         int i = 0;
         
         // get the number of letters based on current object
-        str = this.Objects.CurrentChild.name;
+        word = this.Objects.CurrentChild.name;
 
         // get the current good letter
         shellGoodPositionRandom.randomRule.Reset();
         // One shell per character, so the word cannot be longer than the shell array; a repeated
         // letter still gets its own shell, and the j loop keeps the last child whose name matches.
-        for (i = 0; i < str.Length; i++)
+        for (i = 0; i < word.Length; i++)
         {
             goodShellIndex = shellGoodPositionRandom.getRandom(false);
             usedPositions.Add(goodShellIndex);
@@ -137,7 +137,7 @@ public class ShellMainScript : SelbeRio.Interface.MainGameScript
             // determine the correct sequence to play
             for (int j = 0; j < seq.transform.childCount; j++)
             {
-                if (seq.transform.GetChild(j).name == str[i].ToString())
+                if (seq.transform.GetChild(j).name == word[i].ToString())
                 {
                     goodIndexOfChildLetter = j;
                     usedLetters.Add(goodIndexOfChildLetter);
@@ -147,7 +147,7 @@ public class ShellMainScript : SelbeRio.Interface.MainGameScript
         }
 
         // activate frames
-        MaxActivatedFrames = str.Length;
+        MaxActivatedFrames = word.Length;
         // Frames are shown in word order and those past the word hidden, so frames needs at least
         // as many entries as the longest name.
         for( int j = 0; j < frames.Length; j++)
