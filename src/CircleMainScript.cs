@@ -15,8 +15,6 @@ using UnityEngine.SceneManagement;
 using DG.Tweening;
 using SelbeRio.ScoreUtil;
 using SelbeRio.Logging;
-using SelbeRio.GameUtil;
-using SelbeRio.Sound;
 
 public class CircleMainScript : MainGameScript
 {
