@@ -176,8 +176,8 @@ public class CircleMainScript : MainGameScript
                 // The sliding tween is stopped so the circle can lift away and then go back to its
                 // start.
                 eventTarget.gameObject.transform.DOKill();
-                Vector3 NumberInstancePosition = new Vector3(eventTarget.gameObject.transform.position.x, eventTarget.gameObject.transform.position.y + 6);
-                eventTarget.gameObject.transform.DOMove(NumberInstancePosition, 1).SetEase(Ease.InOutBack).SetDelay(0.8f).OnComplete(() =>
+                Vector3 NumberLiftPosition = new Vector3(eventTarget.gameObject.transform.position.x, eventTarget.gameObject.transform.position.y + 6);
+                eventTarget.gameObject.transform.DOMove(NumberLiftPosition, 1).SetEase(Ease.InOutBack).SetDelay(0.8f).OnComplete(() =>
                 {
                     CircleNumber.transform.position = CircleNumberStartPosition;
                 });
@@ -200,8 +200,8 @@ public class CircleMainScript : MainGameScript
                     return;
                 }
                 eventTarget.gameObject.transform.DOKill();
-                Vector3 NumberInstancePosition = new Vector3(eventTarget.gameObject.transform.position.x, eventTarget.gameObject.transform.position.y + 6);
-                eventTarget.gameObject.transform.DOMove(NumberInstancePosition, 1).SetEase(Ease.InOutBack).SetDelay(0.8f).OnComplete(() =>
+                Vector3 NumberLiftPosition = new Vector3(eventTarget.gameObject.transform.position.x, eventTarget.gameObject.transform.position.y + 6);
+                eventTarget.gameObject.transform.DOMove(NumberLiftPosition, 1).SetEase(Ease.InOutBack).SetDelay(0.8f).OnComplete(() =>
                 {
                     CircleNumber.transform.position = CircleNumberStartPosition;
                 });
