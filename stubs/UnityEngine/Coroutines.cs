@@ -35,7 +35,7 @@ namespace UnityEngine
     // Runs the coroutines and the Invoke timers; the host calls it at the right points of each frame.
     internal static class Scheduler
     {
-        const double Epsilon = 1e-5;
+        internal const double Epsilon = 1e-5;
 
         class Timer
         {

@@ -194,7 +194,7 @@ namespace UnityEngine
         {
             for (int i = 0; i < toDestroy.Count; i++)
             {
-                if (toDestroy[i].Value <= Time.now + 1e-5)
+                if (toDestroy[i].Value <= Time.now + Scheduler.Epsilon)
                 {
                     Object obj = toDestroy[i].Key;
                     toDestroy.RemoveAt(i--);
