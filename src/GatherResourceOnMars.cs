@@ -49,7 +49,7 @@ public class GatherResourceOnMars : MainGameScript
             m.GetOrAddComponent<MouseEventSystem>().MouseEvent += MountainClicked;
         }
 
-        ((MonoBehaviour)tower).gameObject.GetOrAddComponent<SequenceMouseEvent>().MouseEvent += TowerClicked;
+        tower.gameObject.GetOrAddComponent<SequenceMouseEvent>().MouseEvent += TowerClicked;
 
         goodRobots = new List<GameObject>();
 
@@ -170,7 +170,7 @@ public class GatherResourceOnMars : MainGameScript
         {
             badRobotSpawnCounter = 0;
 
-            currentBadRobot = (GameObject)Instantiate(badRobotPrefab, badRobotSpawnPoint.position, Quaternion.identity);
+            currentBadRobot = Instantiate(badRobotPrefab, badRobotSpawnPoint.position, Quaternion.identity);
             // Only the x coordinate is tweened; the enemy hits the factory when it reaches the
             // factory's x.
             currentBadRobot.transform.DOMoveX(goodRobotFactory.position.x, badRobotSpeed).SetEase(Ease.Linear).OnComplete(GoodRobotFactoryTakeDamage);
@@ -201,7 +201,7 @@ public class GatherResourceOnMars : MainGameScript
                 r.transform.DOKill();
             }
 
-            ParticleSystemCleaner explosion = (ParticleSystemCleaner)Instantiate(explodeEffectPrefab, goodRobotFactory.position, Quaternion.identity);
+            ParticleSystemCleaner explosion = Instantiate(explodeEffectPrefab, goodRobotFactory.position, Quaternion.identity);
             // The loss is reported only after the explosion particles finish.
             explosion.ParticleSystemDone += EndGame;
         }
@@ -268,7 +268,7 @@ public class GatherResourceOnMars : MainGameScript
                 Destroy(currentBadRobot);
             }
 
-            ParticleSystemCleaner explosion = (ParticleSystemCleaner)Instantiate(goodEffectPrefab, Vector3.zero, Quaternion.identity);
+            ParticleSystemCleaner explosion = Instantiate(goodEffectPrefab, Vector3.zero, Quaternion.identity);
             explosion.ParticleSystemDone += EndGameGood;
         }
     }
