@@ -268,8 +268,8 @@ public class GatherResourceOnMars : MainGameScript
                 Destroy(currentBadRobot);
             }
 
-            ParticleSystemCleaner explosion = Instantiate(goodEffectPrefab, Vector3.zero, Quaternion.identity);
-            explosion.ParticleSystemDone += EndGameGood;
+            ParticleSystemCleaner winEffect = Instantiate(goodEffectPrefab, Vector3.zero, Quaternion.identity);
+            winEffect.ParticleSystemDone += EndGameGood;
         }
     }
 
