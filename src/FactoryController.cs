@@ -35,7 +35,7 @@ public class FactoryController : MonoBehaviour
         if (robotSpawnTimeCounter >= robotSpawnTime)
         {
             robotSpawnTimeCounter = 0;
-            GameObject newRobot = (GameObject)Instantiate(goodRobotPrefab, transform.position, Quaternion.identity);
+            GameObject newRobot = Instantiate(goodRobotPrefab, transform.position, Quaternion.identity);
 
             // Registering before the tween makes the new robot clickable and killable by the
             // end-of-game cleanup at once.
