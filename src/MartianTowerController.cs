@@ -73,7 +73,7 @@ public class MartianTowerController : MonoBehaviour
         {
             bulletRechargeTimeCounter = 0;
 
-            GameObject bullet = (GameObject)Instantiate(bulletPrefab, shootPoint.position, Quaternion.identity);
+            GameObject bullet = Instantiate(bulletPrefab, shootPoint.position, Quaternion.identity);
             // Aims at where the enemy is now; the bullet lands there even if the enemy has moved
             // on.
             bullet.transform.DOMove(mainScript.currentBadRobot.transform.position, bulletSpeed).SetEase(Ease.Linear).OnComplete(()=>
