@@ -111,7 +111,7 @@ public class MartianTowerDefense : MainGameScript {
 
             int i = System.Array.IndexOf(towers, target);
 
-            attachedTower = Instantiate(towerPrefabs[i], target.transform.position, Quaternion.identity) as GameObject;
+            attachedTower = Instantiate(towerPrefabs[i], target.transform.position, Quaternion.identity);
 
             TowerController tc = attachedTower.GetComponent<TowerController>();
 
@@ -200,7 +200,7 @@ public class MartianTowerDefense : MainGameScript {
         {
             GameObject newEnemy = Instantiate(enemyPrefab, 
                                               new Vector3 (startCellPosition.x, startCellPosition.y + 1.5f, 0), 
-                                              Quaternion.identity) as GameObject;
+                                              Quaternion.identity);
             countEnemies++;   
 
             // Damage taken drops by 0.15 per round and is floored at 0.05: round 1 gives 1.0,
@@ -257,7 +257,7 @@ public class MartianTowerDefense : MainGameScript {
             StopAllCoroutines();
             cityTransform.gameObject.SetActive(false);
 
-            ParticleSystemCleaner newCEE = Instantiate (cityExplodeEffectPrefab, cityTransform.position, Quaternion.identity) as ParticleSystemCleaner;
+            ParticleSystemCleaner newCEE = Instantiate (cityExplodeEffectPrefab, cityTransform.position, Quaternion.identity);
             newCEE.ParticleSystemDone += CityExplodeEffectDone;
         }
 
