@@ -257,8 +257,8 @@ public class MartianTowerDefense : MainGameScript {
             StopAllCoroutines();
             cityTransform.gameObject.SetActive(false);
 
-            ParticleSystemCleaner newCEE = Instantiate (cityExplodeEffectPrefab, cityTransform.position, Quaternion.identity);
-            newCEE.ParticleSystemDone += CityExplodeEffectDone;
+            ParticleSystemCleaner cityExplosion = Instantiate (cityExplodeEffectPrefab, cityTransform.position, Quaternion.identity);
+            cityExplosion.ParticleSystemDone += CityExplodeEffectDone;
         }
 
         cityBarTransform.localScale = new Vector3 (cityLife, 1, 1);
