@@ -332,7 +332,7 @@ public class MartianTowerDefense : MainGameScript {
         newPoint.x = tempPoint.x;
         newPoint.y = tempPoint.y;
 
-        bool lockInThis = false;
+        bool isStuck = false;
 
         do
         {
@@ -532,18 +532,18 @@ public class MartianTowerDefense : MainGameScript {
 
             // An unchanged position means the walker is stuck; the loop then exits and the last
             // path entry is not the city, so the check fails.
-            lockInThis = true;
+            isStuck = true;
 
             if (newPoint.x != tempPoint.x || newPoint.y != tempPoint.y)
             {
-                lockInThis = false;
+                isStuck = false;
 
                 enemyPath.Add(newPoint);
                 enemyPathObjects.Add(grid[newPoint.x][newPoint.y]);
                 tempPoint.x = newPoint.x;
                 tempPoint.y = newPoint.y;
             }
-        } while (lockInThis == false && (newPoint.x != cityEndX || newPoint.y != cityEndY));
+        } while (isStuck == false && (newPoint.x != cityEndX || newPoint.y != cityEndY));
          
         grid[x][y].GetComponent<CellController>().isOccupied = false;
 
