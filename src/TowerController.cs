@@ -59,7 +59,7 @@ public class TowerController : MonoBehaviour
         {
             // The target is kept for this bullet, as the next shot reassigns enemyToShoot.
             GameObject target = enemyToShoot;
-            GameObject bullet =  Instantiate (bulletPrefab, thisTransform.position, Quaternion.identity) as GameObject;
+            GameObject bullet =  Instantiate (bulletPrefab, thisTransform.position, Quaternion.identity);
 
             bullet.transform.DOMove (target.transform.position, bulletMoveSpeed).SetEase(Ease.Linear)
             .OnComplete(() => {
