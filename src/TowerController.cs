@@ -41,16 +41,16 @@ public class TowerController : MonoBehaviour
 
         GameObject[] enemies = GameObject.FindGameObjectsWithTag ("enemy");
         // Starts above shotRange so the first in-range enemy always becomes the target.
-        float actShotRange = shotRange + 1f;
+        float closestDistance = shotRange + 1f;
         enemyToShoot = null;
 
         foreach (var enemy in enemies)
         {
-            float newShotRange = Vector3.Distance (enemy.transform.position, thisTransform.position);
+            float enemyDistance = Vector3.Distance (enemy.transform.position, thisTransform.position);
 
-            if (newShotRange <= shotRange && newShotRange < actShotRange)
+            if (enemyDistance <= shotRange && enemyDistance < closestDistance)
             {
-                actShotRange = newShotRange;
+                closestDistance = enemyDistance;
                 enemyToShoot = enemy;
             }
         }
