@@ -75,8 +75,7 @@ public class TowerController : MonoBehaviour
         // The enemy may be destroyed while the bullet is flying.
         if (enemy == null) return;
 
-        MartianEnemyController mec = enemy.GetComponent<MartianEnemyController>();
-        mec.TakeDamage (damage);
+        enemy.GetComponent<MartianEnemyController>().TakeDamage (damage);
     }
 
     void Update () {
