@@ -22,7 +22,7 @@ public class BlinkingArrow : MonoBehaviour
 	
 	void BlinkArrow()
 	{
-		int currentIndex = (int)arrowSequence.CurrentChildIndex;
+		int currentIndex = arrowSequence.CurrentChildIndex;
 		currentIndex++;
 		
 		if (currentIndex >= arrowSequence.children.Length)
