@@ -90,27 +90,27 @@ public class ColonizeMars : MainGameScript
 		
 		foreach (GameObject go in leftRobotsToClick)
 		{
-			MouseEventSystem components = go.GetOrAddComponent<MouseEventSystem>();
-			components.MouseEvent += RobotClicked;
+			MouseEventSystem mouseEventSystem = go.GetOrAddComponent<MouseEventSystem>();
+			mouseEventSystem.MouseEvent += RobotClicked;
 		}
 		
 		foreach (GameObject go in rightRobotsToClick)
 		{
-			MouseEventSystem components = go.GetOrAddComponent<MouseEventSystem>();
-			components.MouseEvent += RobotClicked;
+			MouseEventSystem mouseEventSystem = go.GetOrAddComponent<MouseEventSystem>();
+			mouseEventSystem.MouseEvent += RobotClicked;
 		}
 		
 		{
-			MouseEventSystem components = okButton.GetOrAddComponent<MouseEventSystem>();
-			components.MouseEvent += OkButtonClicked;
+			MouseEventSystem mouseEventSystem = okButton.GetOrAddComponent<MouseEventSystem>();
+			mouseEventSystem.MouseEvent += OkButtonClicked;
 		}
 		{
-			MouseEventSystem components = resetBtn.GetOrAddComponent<MouseEventSystem>();
-			components.MouseEvent += ResetButtonClicked;
+			MouseEventSystem mouseEventSystem = resetBtn.GetOrAddComponent<MouseEventSystem>();
+			mouseEventSystem.MouseEvent += ResetButtonClicked;
 		}
 		{
-			MouseEventSystem components = relistenBtn.GetOrAddComponent<MouseEventSystem>();
-			components.MouseEvent += RelistenButtonClicked;
+			MouseEventSystem mouseEventSystem = relistenBtn.GetOrAddComponent<MouseEventSystem>();
+			mouseEventSystem.MouseEvent += RelistenButtonClicked;
 		}
 		
 		putQ();
