@@ -216,12 +216,12 @@ public class ColonizeMars : MainGameScript
 			rightRobotsParentTransform.DOMove(destinations[levelControllers[currentLevel].rightRobotDestinationIndex].position, levelControllers[currentLevel].rightRobotsMoveSpeed).SetEase(Ease.OutQuad);
 		}
 		// Waits for the slower side; with 2s left and 3s right, the return starts after 3.5s.
-		float speed = levelControllers[currentLevel].leftRobotsMoveSpeed;
-		if (levelControllers[currentLevel].rightRobotsMoveSpeed > speed)
+		float longestMoveTime = levelControllers[currentLevel].leftRobotsMoveSpeed;
+		if (levelControllers[currentLevel].rightRobotsMoveSpeed > longestMoveTime)
 		{
-			speed = levelControllers[currentLevel].rightRobotsMoveSpeed;
+			longestMoveTime = levelControllers[currentLevel].rightRobotsMoveSpeed;
 		}
-		Invoke("StartMovingRobotsBack", speed + 0.5f);
+		Invoke("StartMovingRobotsBack", longestMoveTime + 0.5f);
 	}
 		
 	private void StartMovingRobotsBack()
@@ -272,14 +272,14 @@ public class ColonizeMars : MainGameScript
 			}
 		}
 		
-		float speed = levelControllers[currentLevel].leftRobotsMoveSpeed;
-		if (levelControllers[currentLevel].rightRobotsMoveSpeed > speed)
+		float longestMoveTime = levelControllers[currentLevel].leftRobotsMoveSpeed;
+		if (levelControllers[currentLevel].rightRobotsMoveSpeed > longestMoveTime)
 		{
-			speed = levelControllers[currentLevel].rightRobotsMoveSpeed;
+			longestMoveTime = levelControllers[currentLevel].rightRobotsMoveSpeed;
 		}
 		// The wait is sized to the slower side's tween, so the buildings appear just after both
 		// groups arrive.
-		Invoke("SpawnBuildings", speed + 0.01f);
+		Invoke("SpawnBuildings", longestMoveTime + 0.01f);
 
 	}
 
