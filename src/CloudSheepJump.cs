@@ -34,7 +34,7 @@ public class CloudSheepJump : MonoBehaviour
     public List<int> whiteJumpedSheeps = new List<int>();
     [HideInInspector]
     public List<int> blackJumpedSheeps = new List<int>();
-    int n, idx, g;
+    int lastSheepindex, otherSheepindex, alterSheepCount;
     public bool isUsed = true;
     // Start is called before the first frame update
     void Start()
@@ -165,15 +165,16 @@ public class CloudSheepJump : MonoBehaviour
     }
 
     /// <summary>
-    /// Picks g, the number of sheep of the first colour in a mixed round, and idx, the second
-    /// colour.
+    /// Picks alterSheepCount, the number of sheep of the first colour in a mixed round, and
+    /// otherSheepindex, the second colour.
     /// </summary>
     void GetNumbers()
     {
         if (MaxSheepIndex <= 5)
         {
-            // Random.Range with int arguments excludes the upper bound, so g is 1 or 2 here.
-            g = Random.Range(1, 3);
+            // Random.Range with int arguments excludes the upper bound, so alterSheepCount is 1 or 2
+            // here.
+            alterSheepCount = Random.Range(1, 3);
         }
         else
         {
@@ -188,21 +189,21 @@ public class CloudSheepJump : MonoBehaviour
             }
             // Example: MaxSheepIndex 8 gives i in 3..5 and an upper bound of 4. If i is 5, the
             // lower bound exceeds the upper one.
-            g = Random.Range(i, MaxSheepIndex / 2);
+            alterSheepCount = Random.Range(i, MaxSheepIndex / 2);
         }
-        // Repeats until idx differs from the colour in usedSheepindex; this needs the randomizer
-        // to be able to return another value.
+        // Repeats until otherSheepindex differs from the colour in usedSheepindex; this needs the
+        // randomizer to be able to return another value.
         do
         {
-            idx = alterSheepRandom.getRandom();
+            otherSheepindex = alterSheepRandom.getRandom();
         }
-        while (usedSheepindex.Contains(idx));
+        while (usedSheepindex.Contains(otherSheepindex));
     }
 
     /// <summary>
-    /// Spawns g sheep of colour alterSheepindex, then the rest in colour idx. Each spawned sheep's
-    /// position index goes into the white or black list, and those list counts are the expected
-    /// answers.
+    /// Spawns alterSheepCount sheep of colour alterSheepindex, then the rest in colour
+    /// otherSheepindex. Each spawned sheep's position index goes into the white or black list, and
+    /// those list counts are the expected answers.
     /// </summary>
     public IEnumerator SpawnAlterSheep()
     {
@@ -211,15 +212,15 @@ public class CloudSheepJump : MonoBehaviour
         for (int i = 0; i < MaxSheepIndex; i++)
         {
             GameObject SpSheep;
-            if (i >= g)
+            if (i >= alterSheepCount)
             {
-                // The last sheep uses Sheeps[n]. n is never assigned in the code shown, so it
-                // stays at its default of 0.
+                // The last sheep uses Sheeps[lastSheepindex]. lastSheepindex is never assigned, so
+                // it stays at its default of 0.
                 if (i == MaxSheepIndex - 1)
                 {
-                    SpSheep = Instantiate(Sheeps[n], InstancePosition.position, Quaternion.identity);
+                    SpSheep = Instantiate(Sheeps[lastSheepindex], InstancePosition.position, Quaternion.identity);
                     SpSheep.transform.DOMove(jumpBarrier.transform.position, 0.1f).SetEase(Ease.Linear);
-                    if(n==0)
+                    if(lastSheepindex==0)
                     {
                         whiteJumpedSheeps.Add(i);
                     }
@@ -231,9 +232,9 @@ public class CloudSheepJump : MonoBehaviour
                 }
                 else
                 {
-                    SpSheep = Instantiate(Sheeps[idx], InstancePosition.position, Quaternion.identity);
+                    SpSheep = Instantiate(Sheeps[otherSheepindex], InstancePosition.position, Quaternion.identity);
                     SpSheep.transform.DOMove(jumpBarrier.transform.position, 0.1f).SetEase(Ease.Linear);
-                    if (idx == 0)
+                    if (otherSheepindex == 0)
                     {
                         whiteJumpedSheeps.Add(i);
                     }
