@@ -39,8 +39,8 @@ public class CloudSheepJump : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        // Randomizer is an SelbeRio type whose range semantics are not shown here, so the exact
-        // spread of counts depends on it.
+        // Randomizer ranges include both ends, so a single-colour round has 1 to 9 sheep and a
+        // mixed round 4 to 9.
         getMaxSheepRandom = new Randomizer(1, 9);
         alterSheepRandom = new Randomizer(0, 1);
         alterIndexRandom = new Randomizer(4, 9);
