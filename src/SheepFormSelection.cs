@@ -50,7 +50,7 @@ public class SheepFormSelection : MainGameScript {
     List<int> usedShapes = new List<int>();
     List<int> usedFormCollors = new List<int>();
 
-    int ShapeIndex ,SequenceIndex, s, s1, maxShapes,goodCircleIndex,SequenceInterval;
+    int ShapeIndex ,SequenceIndex, repeatShapeCursor, repeatChildCursor, maxShapes,goodCircleIndex,SequenceInterval;
     int lastUsedPosition = -1;
 
     [ReadOnly]
@@ -446,15 +446,15 @@ public class SheepFormSelection : MainGameScript {
 
     IEnumerator Restore()
     {
-        // The lists and the s and s1 cursors are cleared before the first yield. The round
+        // The lists and the repeat cursors are cleared before the first yield. The round
         // builders append to them and read them from index 0, so they must be empty again before
         // DoStart runs.
         usedIndex.Clear();
         usedShapes.Clear();
         usedFormCollors.Clear();
         shapeCurrentIndex.Clear();
-        s = 0;
-        s1 = 0;
+        repeatShapeCursor = 0;
+        repeatChildCursor = 0;
         yield return new WaitForSeconds(1.5f);
 
         for (int i = 0; i < circles.Length; i++)
@@ -729,16 +729,16 @@ public class SheepFormSelection : MainGameScript {
         } while (badCircleIndex == goodCircleIndex);
 
         // Slots 3 and 4 copy the form and child of slots 0 and 1 in order. This reads the
-        // shapeCurrentIndex and usedIndex entries added above, through the s and s1 cursors, which
+        // shapeCurrentIndex and usedIndex entries added above, through the repeat cursors, which
         // Restore resets to 0.
         for (int i = maxShapes; i < maxShapes + 2; i++)
         {
             shapes[i].gameObject.SetActive(true);
-            shapes[i].setCurrentChildIndex(shapeCurrentIndex[s]);
+            shapes[i].setCurrentChildIndex(shapeCurrentIndex[repeatShapeCursor]);
             ObjectSequence childshape = shapes[i].CurrentChild.GetComponent<ObjectSequence>();
-            childshape.setCurrentChildIndex(usedIndex[s1]);
-            s1++;
-            s++;
+            childshape.setCurrentChildIndex(usedIndex[repeatChildCursor]);
+            repeatChildCursor++;
+            repeatShapeCursor++;
         }
 
         for (int i = 0; i < circles.Length; i++)
@@ -856,11 +856,11 @@ public class SheepFormSelection : MainGameScript {
         for (int i = maxShapes; i < maxShapes + 3; i++)
         {
             shapes[i].gameObject.SetActive(true);
-            shapes[i].setCurrentChildIndex(shapeCurrentIndex[s]);
+            shapes[i].setCurrentChildIndex(shapeCurrentIndex[repeatShapeCursor]);
             ObjectSequence childshape = shapes[i].CurrentChild.GetComponent<ObjectSequence>();
-            childshape.setCurrentChildIndex(usedIndex[s1]);
-            s1++;
-            s++;
+            childshape.setCurrentChildIndex(usedIndex[repeatChildCursor]);
+            repeatChildCursor++;
+            repeatShapeCursor++;
         }
 
 
