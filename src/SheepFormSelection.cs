@@ -674,13 +674,13 @@ public class SheepFormSelection : MainGameScript {
     void DoSecundSequence()
     {
         maxShapes = 3;
-        // ss1 = 2 makes slot 2 the answer slot. Slots 0 and 1 are the random pair that slots 3 and
+        // Slot 2 is the answer slot. Slots 0 and 1 are the random pair that slots 3 and
         // 4 repeat, so the row reads A B C A B, and the gap in slot 5 takes C.
-        int ss = 0,ss1 = 2;
+        int childIndex = 0,answerSlot = 2;
         StartCoroutine(showCircles());
         for (int i = 0; i < maxShapes; i++)
         {
-            if (i != ss1)
+            if (i != answerSlot)
             {
                 ShapeIndex = shapeRandom.getRandom();
                 shapeCurrentIndex.Add(ShapeIndex);
@@ -689,9 +689,9 @@ public class SheepFormSelection : MainGameScript {
 
                 ObjectSequence childshape = shapes[i].CurrentChild.GetComponent<ObjectSequence>();
                 badShapeChildRandom = new Randomizer(0, childshape.transform.childCount - 1);
-                ss = badShapeChildRandom.getRandom();
-                usedIndex.Add(ss);
-                childshape.setCurrentChildIndex(ss);
+                childIndex = badShapeChildRandom.getRandom();
+                usedIndex.Add(childIndex);
+                childshape.setCurrentChildIndex(childIndex);
 
             }else
             {
@@ -792,12 +792,12 @@ public class SheepFormSelection : MainGameScript {
     void DoThirdSequence()
     {
         maxShapes = 4;
-        int goodFShpe = 3;
+        int answerSlot = 3;
 
         StartCoroutine(showCircles());
         for (int i = 0; i < maxShapes; i++)
         {
-            if (i != goodFShpe)
+            if (i != answerSlot)
             {
                 // The three decoy forms must all be different, and the answer form must differ
                 // from all three. shapeRandom therefore has to be able to yield at least four
@@ -813,9 +813,9 @@ public class SheepFormSelection : MainGameScript {
 
                 ObjectSequence childshape = shapes[i].CurrentChild.GetComponent<ObjectSequence>();
                 badShapeChildRandom = new Randomizer(0, childshape.transform.childCount - 1);
-                int shapeIndex = badShapeChildRandom.getRandom();
-                usedIndex.Add(shapeIndex);
-                childshape.setCurrentChildIndex(shapeIndex);
+                int childIndex = badShapeChildRandom.getRandom();
+                usedIndex.Add(childIndex);
+                childshape.setCurrentChildIndex(childIndex);
                 
             }
             else
