@@ -318,9 +318,7 @@ public class SheepFormSelection : MainGameScript {
 
                     // The 3 second pause lets the reveal tweens and the reward play out before the
                     // board is torn down.
-                    var time = 3.0f;
-
-                    StartCoroutine(WaitFor(time));
+                    StartCoroutine(WaitFor(3.0f));
 
                 }
                 else
