@@ -75,7 +75,7 @@ public class SheepWoodJumps : MainGameScript
             float seconds = 0.5f;
             SleepingSheep.transform.GetChild(1).gameObject.SetActive(true);
             SleepingSheep.transform.GetChild(0).gameObject.SetActive(false);
-            StartCoroutine(ReturnApple(seconds));
+            StartCoroutine(BackToSleep(seconds));
         }
     }
 
@@ -384,7 +384,7 @@ public class SheepWoodJumps : MainGameScript
         }
     }
 
-    IEnumerator ReturnApple(float delay)
+    IEnumerator BackToSleep(float delay)
     {
         yield return new WaitForSeconds(delay);
         Transform Rhead = SleepingSheep.transform.GetChild(1).transform.GetChild(0);
