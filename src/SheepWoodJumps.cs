@@ -373,8 +373,8 @@ public class SheepWoodJumps : MainGameScript
                             die(1);
                             return;
                         }
-                        StartCoroutine(fLevel());
-                        // Reload stays disabled until fLevel has started the next round.
+                        StartCoroutine(RepeatMixedStage());
+                        // Reload stays disabled until RepeatMixedStage has started the next round.
                         rell.canClick = false;
                         sheep.isUsed = true;
                         Debug.Log("Loading next part...");
@@ -418,7 +418,7 @@ public class SheepWoodJumps : MainGameScript
         yield return new WaitForSeconds(1.5f); 
     }
 
-    IEnumerator fLevel()
+    IEnumerator RepeatMixedStage()
     {
         yield return new WaitForSeconds(2f);
         // Unlike Next, StageIndex stays the same, so the mixed stage repeats.
