@@ -41,7 +41,7 @@ public class SheepShootTheWolf : MainGameScript
     public SoundClip badFXClip;
 
     private bool shootPumpkin = true;
-    private bool update = true;
+    private bool canWin = true;
     // Start is called before the first frame update
     void Start()
     {
@@ -131,9 +131,9 @@ public class SheepShootTheWolf : MainGameScript
     void Update()
     {
         // loadBarr fills over timeToScaleBarr from Start; surviving until it is nearly full wins,
-        // and update makes this run once.
-        if (loadBarr.transform.localScale.x >= 0.99f && update) {
-            update = false;
+        // and canWin makes this run once.
+        if (loadBarr.transform.localScale.x >= 0.99f && canWin) {
+            canWin = false;
             DOTween.KillAll();
             
             Debug.Log("END GAME GOOD!!!");
