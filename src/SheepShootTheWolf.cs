@@ -177,8 +177,8 @@ public class SheepShootTheWolf : MainGameScript
                     if (c1) {
                         c1 = false;
                         barr[0].transform.DOScaleX(0, 1).SetEase(Ease.Linear).OnComplete(() => barr[0].transform.DOScaleX(1,2.5f).SetEase(Ease.Linear).SetDelay(3));
-                        GameObject bol = Instantiate(vegetables[0], launchPoints[0].position, Quaternion.identity);
-                        Geom.launchObj(bol, launchPoints[0].position, target, this.speed);
+                        GameObject vegetable = Instantiate(vegetables[0], launchPoints[0].position, Quaternion.identity);
+                        Geom.launchObj(vegetable, launchPoints[0].position, target, this.speed);
                     };
                 };
             };
@@ -209,8 +209,8 @@ public class SheepShootTheWolf : MainGameScript
                     if (c2) {
                         c2 = false;
                         barr[1].transform.DOScaleX(0, 1).SetEase(Ease.Linear).OnComplete(() => barr[1].transform.DOScaleX(1,2.5f).SetEase(Ease.Linear).SetDelay(3));
-                        GameObject bol = Instantiate(vegetables[1], launchPoints[1].position, Quaternion.identity);
-                        Geom.launchObj(bol, launchPoints[1].position, target, this.speed);
+                        GameObject vegetable = Instantiate(vegetables[1], launchPoints[1].position, Quaternion.identity);
+                        Geom.launchObj(vegetable, launchPoints[1].position, target, this.speed);
                     };
                 };
             };
