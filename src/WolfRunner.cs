@@ -20,7 +20,7 @@ public class WolfRunner : MonoBehaviour
     public ParticleSystemCleaner pumpkinEffect;
     public float RunDuration;
     public float Delay;
-    private bool stopTrigger = true;
+    private bool canSteal = true;
     public bool canInvoke = true;
     [ReadOnly]
     public int Asked = 0;
@@ -36,10 +36,10 @@ public class WolfRunner : MonoBehaviour
 
     private void WolfStoleSheep(ColliderEventSystem eventTarget, Collider2D other)
     {
-        // stopTrigger allows one sheep per run; it is reset when the wolf returns or respawns.
-        if (other.name.Contains("sheep") && stopTrigger)
+        // canSteal allows one sheep per run; it is reset when the wolf returns or respawns.
+        if (other.name.Contains("sheep") && canSteal)
         {
-            stopTrigger = false;
+            canSteal = false;
             Instantiate(WolfEnterEffect, other.transform.position, transform.rotation);
             mainScript.sManager.Play(mainScript.badFXClip);
             Destroy(other.gameObject);
@@ -55,7 +55,7 @@ public class WolfRunner : MonoBehaviour
         }
         if (other.tag == "ac")
         {
-            stopTrigger = false;
+            canSteal = false;
             Destroy(other.gameObject);
             // Stops the running tween, and an earlier hit's fade or pending respawn, so only this
             // hit's fade schedules a respawn.
@@ -68,7 +68,7 @@ public class WolfRunner : MonoBehaviour
             {
                 transform.position = WolfInitialPosition;
                 GetComponent<SpriteRenderer>().DOFade(1, 0.5f).SetEase(Ease.Linear);
-                stopTrigger = true;
+                canSteal = true;
                 if (canInvoke)
                 {
                     StartCoroutine(WolfNewInstance(Delay));
@@ -92,7 +92,7 @@ public class WolfRunner : MonoBehaviour
             {
                 StartCoroutine(WolfNewInstance(Delay));
             }
-            stopTrigger = true;
+            canSteal = true;
         });
     }
 
