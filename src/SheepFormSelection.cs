@@ -174,9 +174,9 @@ public class SheepFormSelection : MainGameScript {
 
                                 // The object is raised 2.75 units here. Restore brings it back to
                                 // hPosition, which is taken from hiddenObjects[3] in Start.
-                                Vector3 circ = new Vector3(hiddenObjects[goodCircleIndex].transform.position.x, hiddenObjects[goodCircleIndex].transform.position.y + 2.75f);
+                                Vector3 raisedPosition = new Vector3(hiddenObjects[goodCircleIndex].transform.position.x, hiddenObjects[goodCircleIndex].transform.position.y + 2.75f);
 
-                                hiddenObjects[goodCircleIndex].transform.DOMove(circ, 0.5f).SetEase(Ease.Linear);
+                                hiddenObjects[goodCircleIndex].transform.DOMove(raisedPosition, 0.5f).SetEase(Ease.Linear);
                                 hiddenObjects[goodCircleIndex].transform.GetChild(3).gameObject.SetActive(true);
                             }
                             else
@@ -229,9 +229,9 @@ public class SheepFormSelection : MainGameScript {
                             {
                                 hiddenObjects[targetIndex].SetActive(true);
 
-                                Vector3 circ = new Vector3(hiddenObjects[goodCircleIndex].transform.position.x, hiddenObjects[goodCircleIndex].transform.position.y + 2.75f);
+                                Vector3 raisedPosition = new Vector3(hiddenObjects[goodCircleIndex].transform.position.x, hiddenObjects[goodCircleIndex].transform.position.y + 2.75f);
 
-                                hiddenObjects[goodCircleIndex].transform.DOMove(circ, 0.5f).SetEase(Ease.Linear);
+                                hiddenObjects[goodCircleIndex].transform.DOMove(raisedPosition, 0.5f).SetEase(Ease.Linear);
                                 
                                 hiddenObjects[goodCircleIndex].transform.GetChild(3).gameObject.SetActive(true);
                             }
@@ -285,9 +285,9 @@ public class SheepFormSelection : MainGameScript {
                             {
                                 hiddenObjects[targetIndex].SetActive(true);
 
-                                Vector3 circ = new Vector3(hiddenObjects[goodCircleIndex].transform.position.x, hiddenObjects[goodCircleIndex].transform.position.y + 2.75f);
+                                Vector3 raisedPosition = new Vector3(hiddenObjects[goodCircleIndex].transform.position.x, hiddenObjects[goodCircleIndex].transform.position.y + 2.75f);
 
-                                hiddenObjects[goodCircleIndex].transform.DOMove(circ, 0.5f).SetEase(Ease.Linear);
+                                hiddenObjects[goodCircleIndex].transform.DOMove(raisedPosition, 0.5f).SetEase(Ease.Linear);
                                 hiddenObjects[goodCircleIndex].transform.GetChild(3).gameObject.SetActive(true);
                             }
                             else
